@@ -1,0 +1,30 @@
+using System.ComponentModel;
+using Fetchers;
+using ApiStrings = AppRuntime.ApiStrings;
+
+namespace Extras;
+
+/// <summary>
+/// Eagerly created singleton. Behaviour comes from BaseFetcher; this class only passes the name
+/// from aHk().
+/// </summary>
+[Description("JSSCPK10,SGWIN2")]
+internal class SecondaryFetcher : BaseFetcher
+{
+    private static readonly SecondaryFetcher instance = new(ApiStrings.aHk());
+
+    [Description("gc")]
+    public static object GetInstance()
+    {
+        return Instance;
+    }
+
+    public static SecondaryFetcher Instance
+    {
+        get { return instance; }
+    }
+
+    private SecondaryFetcher(string l) : base(l)
+    {
+    }
+}

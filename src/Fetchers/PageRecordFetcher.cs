@@ -1,0 +1,168 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
+using System.Threading;
+using System.Xml;
+using App.KeyResolution;
+using b;
+using Common.Logging;
+using GwinProviders;
+using ApiStrings = AppRuntime.ApiStrings;
+using Clock = A.Clock;
+
+namespace Fetchers;
+
+/// <summary>
+/// Eagerly created singleton. It reads draws from one XML fragment cut out of a downloaded page.
+/// </summary>
+[Description("JSSCPK10,OA")]
+internal class PageRecordFetcher : BackgroundServiceBase
+{
+    [Description("gc")]
+    public static object GetInstance()
+    {
+        return Instance;
+    }
+
+    private static readonly PageRecordFetcher instance = new();
+
+    public static PageRecordFetcher Instance
+    {
+        get { return instance; }
+    }
+
+    private PageRecordFetcher()
+    {
+        Le = new TimeSpan(8, 0, 5);
+        LF = new TimeSpan(8, 1, 15);
+        Lf = new TimeSpan(4, 0, 0);
+        Lh = ApiStrings.agx();
+        base.A(ApiStrings.FE());
+        Lg = 960;
+        // The job is registered last, after all settings above are assigned.
+        A(RunJob);
+    }
+
+    private void RunJob(CancellationToken l)
+    {
+        a(l, Clock.A());
+    }
+
+    protected override void A()
+    {
+        // Makes LH - 1 attempts at most, and none when LH is 1 or less. The first success ends the
+        // loop. Exceptions are logged and the loop waits 3 s before retrying.
+        for (var attempt = 1; attempt < LH; attempt++)
+        {
+            try
+            {
+                Log.Debug(m => m(ApiStrings.bmD(), Li, Lh, attempt));
+                if (A(FetchNow, out var count))
+                {
+                    Log.Debug(m => m(ApiStrings.bmn(), Li, Lh, count, LE.cRD));
+                    break;
+                }
+            }
+            catch (Exception e)
+            {
+                Log.Fatal(m => m(ApiStrings.BdS(), e));
+            }
+
+            Thread.Sleep(3000);
+        }
+    }
+
+    protected override void A(DateTime l)
+    {
+        A(l, DownloadPage, ParseRecords);
+    }
+
+    private string RequestPage(DateTime l)
+    {
+        var request = E.HttpRequestFactory.A(ApiStrings.Bsb() + l.ToString(ApiStrings.Fj()), null);
+        request.Accept = ApiStrings.HP();
+        request.Headers.Add(ApiStrings.eE(), ApiStrings.FZ());
+        request.Headers.Add(ApiStrings.eF(), ApiStrings.Fn());
+        request.Host = ApiStrings.BSM();
+        request.Referer = ApiStrings.BsC();
+        request.Headers.Add(ApiStrings.eG(), ApiStrings.Bx());
+        request.Timeout = 30000;
+
+        var html = A(request);
+
+        // The end marker is searched from the start marker onward, so an earlier end marker is
+        // ignored. If either marker is missing, string.Empty is returned.
+        var index = html.IndexOf(ApiStrings.Brt());
+        if (index > -1)
+        {
+            var endIndex = html.IndexOf(ApiStrings.BrU(), index);
+            if (endIndex > -1)
+            {
+                return html.Substring(index, endIndex - index);
+            }
+        }
+
+        return string.Empty;
+    }
+
+    private void FetchNow()
+    {
+        A(Clock.A());
+    }
+
+    private string DownloadPage(DateTime l)
+    {
+        return RequestPage(l);
+    }
+
+    private List<QuoteEntry> ParseRecords(string l)
+    {
+        var records = new List<QuoteEntry>();
+        var x = new XmlDocument();
+        // The fragment is wrapped in the two strings so that LoadXml gets a single document.
+        x.LoadXml(ApiStrings.BeU() + l + ApiStrings.Beu());
+        var nodes = x.DocumentElement.FirstChild.FirstChild
+            .FirstChild.ChildNodes;
+        // Nodes come in groups of three: id, time, then a node with ten number children. A count
+        // that is not a multiple of three makes nodes[i + 1] or nodes[i + 2] throw.
+        for (var i = 0; i < nodes.Count; i += 3)
+        {
+            var id = Convert.ToInt64(nodes[i].InnerText);
+            // Stops at the first id already in this batch or already stored. Later nodes are never
+            // read.
+            if (records.Any(r => id == r.cRD) || base.a().Any(r => id == r.cRD))
+            {
+                break;
+            }
+
+            var time = Convert.ToDateTime(nodes[i + 1].InnerText);
+            // A draw not yet due is skipped, not treated as the end, so older draws after it are
+            // still read.
+            if (time > Clock.A())
+            {
+                continue;
+            }
+
+            records.Add(new QuoteEntry(B())
+            {
+                cRc = time,
+                cRD = id,
+                cRd = Convert.ToInt32(nodes[i + 2].ChildNodes[0].InnerText),
+                cRE = Convert.ToInt32(nodes[i + 2].ChildNodes[1].InnerText),
+                cRe = Convert.ToInt32(nodes[i + 2].ChildNodes[2].InnerText),
+                cRF = Convert.ToInt32(nodes[i + 2].ChildNodes[3].InnerText),
+                cRf = Convert.ToInt32(nodes[i + 2].ChildNodes[4].InnerText),
+                cRG = Convert.ToInt32(nodes[i + 2].ChildNodes[5].InnerText),
+                cRg = Convert.ToInt32(nodes[i + 2].ChildNodes[6].InnerText),
+                cRH = Convert.ToInt32(nodes[i + 2].ChildNodes[7].InnerText),
+                cRh = Convert.ToInt32(nodes[i + 2].ChildNodes[8].InnerText),
+                cRI = Convert.ToInt32(nodes[i + 2].ChildNodes[9].InnerText),
+                cRO = KeyResolver.C(B()),
+                cRo = KeyResolver.c(B())
+            });
+        }
+
+        return records;
+    }
+}

@@ -1,0 +1,244 @@
+using A;
+using App.KeyResolution;
+using b;
+using C;
+using Common.Logging;
+using E;
+using GwinProviders;
+using Newtonsoft.Json;
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
+using System.Net;
+using System.Threading;
+
+namespace Sources
+{
+    [Description("YGFT,")]
+    class MarketSyncService : BackgroundServiceBase
+    {
+        const int PageSize = 100;
+
+        [Description("gc")]
+        public static object GetServiceObject()
+        {
+            return Instance();
+        }
+
+        public static MarketSyncService Instance()
+        {
+            return instance;
+        }
+        private static readonly MarketSyncService instance = new MarketSyncService();
+
+        MarketSyncService()
+        {
+            base.Le = new TimeSpan(0, 4, 30);
+            base.LF = new TimeSpan(0, 8, 15);
+            base.Lf = new TimeSpan(0, 3, 15);
+            base.A(AppRuntime.ApiStrings.nL());
+            base.A(this.RunLoop);
+        }
+
+        void RunLoop(CancellationToken l)
+        {
+            this.a(l, Clock.A());
+        }
+
+        protected override void ExecuteCycle(DateTime l)
+        {
+            this.LoadHistory(l);
+            if (base.a().Count > 0)
+            {
+                Log.Debug(m => m.Invoke(AppRuntime.ApiStrings.BQY(), this.Li, this.Lh, base.a().Count, l.ToString(AppRuntime.ApiStrings.nx())));
+            }
+        }
+
+        protected override void PollWithRetry()
+        {
+            for (int i = 1; i < base.LH; i++)
+            {
+                try
+                {
+                    Log.Debug(m => m.Invoke(AppRuntime.ApiStrings.bMx(), this.Li, i));
+                    if (this.A(new Action(this.PollLatest), out int num))
+                    {
+                        Log.Debug(m => m.Invoke(AppRuntime.ApiStrings.bmN(), this.Li, num, this.LE.cRD));
+                        break;
+                    }
+                }
+                catch (Exception l)
+                {
+                    Log.Fatal(m => m.Invoke(AppRuntime.ApiStrings.BdS(), l));
+                }
+                Thread.Sleep(3000);
+            }
+        }
+
+        void LoadHistory(DateTime l)
+        {
+            this.A(l, m => this.RequestPage(l, 1), m =>
+            {
+                List<QuoteEntry> list = new List<QuoteEntry>();
+                PageResponse o = JsonConvert.DeserializeObject<PageResponse>(m);
+                if (o != null && o.Ng == 0 && o != null)
+                {
+                    int? num = o.Nh?.Ni?.Count;
+                    int num2 = 0;
+                    if (num.GetValueOrDefault() > num2 & num.HasValue)
+                    {
+                        this.AddEntries(list, o.Nh.Ni);
+                        int num3 = o.Nh.NI / PageSize + ((o.Nh.NI % PageSize != 0) ? 1 : 0);
+                        for (int i = 2; i <= num3; i++)
+                        {
+                            m = this.RequestPage(l, i);
+                            if (!string.IsNullOrEmpty(m))
+                            {
+                                o = JsonConvert.DeserializeObject<PageResponse>(m);
+                                if (o != null && o.Ng == 0 && o != null)
+                                {
+                                    num = o.Nh?.Ni?.Count;
+                                    num2 = 0;
+                                    if (num.GetValueOrDefault() > num2 & num.HasValue)
+                                    {
+                                        this.AddEntries(list, o.Nh.Ni);
+                                    }
+                                }
+                            }
+                        }
+                    }
+                }
+
+                return list;
+            });
+        }
+        void AddEntries(List<QuoteEntry> l, List<PageItem> m)
+        {
+            foreach (PageItem item in m)
+            {
+                DateTime dateTime = item.b();
+                if (item.B() == AppRuntime.ApiStrings.Btq())
+                {
+                    dateTime = dateTime.AddDays(1.0);
+                }
+
+                if (!(dateTime > Clock.A()))
+                {
+                    long num = item.a();
+                    if (!l.Any(x => x.cRD == num) && !base.a().Any(x => x.cRD == num))
+                    {
+                        List<int> list = item.A();
+                        QuoteEntry item2 = new QuoteEntry(base.B())
+                        {
+                            cRc = dateTime,
+                            cRD = item.a(),
+                            cRd = list[0],
+                            cRE = list[1],
+                            cRe = list[2],
+                            cRF = list[3],
+                            cRf = list[4],
+                            cRG = list[5],
+                            cRg = list[6],
+                            cRH = list[7],
+                            cRh = list[8],
+                            cRI = list[9],
+                            cRO = KeyResolver.C(base.B()),
+                            cRo = KeyResolver.c(base.B())
+                        };
+                        l.Add(item2);
+                    }
+                }
+            }
+        }
+
+        void FetchLatest()
+        {
+            this.A(Clock.A(), m => this.GetLatestJson(m), m => this.ParseLatest(m));
+        }
+
+        string RequestLatestJson()
+        {
+            HttpWebRequest httpWebRequest = HttpRequestFactory.A(AppRuntime.ApiStrings.BtR() + UnixTimeConverter.A(null).ToString(), null, 20000, null);
+            httpWebRequest.Accept = AppRuntime.ApiStrings.Brx();
+            httpWebRequest.Headers.Add(AppRuntime.ApiStrings.eE(), AppRuntime.ApiStrings.ee());
+            httpWebRequest.Headers.Add(AppRuntime.ApiStrings.eF(), AppRuntime.ApiStrings.ef());
+            httpWebRequest.Headers.Add(AppRuntime.ApiStrings.EV(), AppRuntime.ApiStrings.Ev());
+            httpWebRequest.Host = AppRuntime.ApiStrings.BrY();
+            httpWebRequest.Referer = AppRuntime.ApiStrings.Bry();
+            httpWebRequest.Timeout = 5000;
+            return this.A(httpWebRequest);
+        }
+
+        string RequestPage(DateTime l, int m)
+        {
+            HttpWebRequest httpWebRequest = HttpRequestFactory.A(AppRuntime.ApiStrings.BrZ() + m + AppRuntime.ApiStrings.Brz() + PageSize + AppRuntime.ApiStrings.Btr() + l.ToString(AppRuntime.ApiStrings.Fj()), null, 20000, null);
+            httpWebRequest.Accept = AppRuntime.ApiStrings.ed();
+            httpWebRequest.Headers.Add(AppRuntime.ApiStrings.eE(), AppRuntime.ApiStrings.ee());
+            httpWebRequest.Headers.Add(AppRuntime.ApiStrings.eF(), AppRuntime.ApiStrings.ef());
+            httpWebRequest.Host = AppRuntime.ApiStrings.BrY();
+            httpWebRequest.Referer = AppRuntime.ApiStrings.Bry();
+            httpWebRequest.Timeout = 5000;
+            return this.A(httpWebRequest);
+        }
+        void PollLatest()
+        {
+            this.FetchLatest();
+        }
+        string GetLatestJson(DateTime l)
+        {
+            string result = this.RequestLatestJson();
+            return result;
+        }
+
+        QuoteEntry ParseLatest(string l)
+        {
+            PageResponse o = JsonConvert.DeserializeObject<PageResponse>(l);
+            if (o != null && o.Ng == 0 && o != null)
+            {
+                int? num = o.Nh?.Ni?.Count;
+                int num2 = 0;
+                if (num.GetValueOrDefault() > num2 & num.HasValue)
+                {
+                    PageItem ct = o.Nh.Ni.First();
+                    long num3 = ct.a();
+                    long? num4 = base.LE?.cRD;
+                    if (num3 > num4.GetValueOrDefault() & num4.HasValue)
+                    {
+                        if (base.a().Any(x => x.cRD == num3))
+                        {
+                            return null;
+                        }
+                        DateTime dateTime = ct.b();
+                        if (dateTime > Clock.A())
+                        {
+                            return null;
+                        }
+
+                        List<int> list = ct.A();
+                        QuoteEntry item = new QuoteEntry(base.B())
+                        {
+                            cRc = dateTime,
+                            cRD = num3,
+                            cRd = list[0],
+                            cRE = list[1],
+                            cRe = list[2],
+                            cRF = list[3],
+                            cRf = list[4],
+                            cRG = list[5],
+                            cRg = list[6],
+                            cRH = list[7],
+                            cRh = list[8],
+                            cRI = list[9],
+                            cRO = KeyResolver.C(base.B()),
+                            cRo = KeyResolver.c(base.B())
+                        };
+                        return item;
+                    }
+                }
+            }
+
+            return null;
+        }
+    }
+}

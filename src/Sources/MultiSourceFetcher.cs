@@ -1,0 +1,341 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
+using System.Threading;
+using System.Xml;
+using App.KeyResolution;
+using b;
+using Common.Logging;
+using GwinProviders;
+using Newtonsoft.Json;
+using ApiStrings = AppRuntime.ApiStrings;
+using Clock = A.Clock;
+
+namespace Sources;
+
+/// <summary>
+/// Created on first access. It tries a JSON latest-draw source, then a primary JSON history, then
+/// an XML history page.
+/// </summary>
+[Description("JSSCPK10,SGWIN")]
+internal class MultiSourceFetcher : BackgroundServiceBase
+{
+    private static MultiSourceFetcher instance;
+
+    [Description("gc")]
+    public static object GetInstance()
+    {
+        return Instance;
+    }
+
+    public static MultiSourceFetcher Instance
+    {
+        get
+        {
+            if (instance == null)
+            {
+                // The protected constructor runs the private one first for the schedule, then sets
+                // Lh and registers the job. Only this path registers RunJob.
+                instance = new MultiSourceFetcher(ApiStrings.aHb());
+            }
+            return instance;
+        }
+    }
+
+    private MultiSourceFetcher()
+    {
+        Le = new TimeSpan(0, 0, 0);
+        LF = new TimeSpan(0, 0, 30);
+        Lf = new TimeSpan(23, 59, 15);
+        Lh = ApiStrings.aHb();
+        base.A(ApiStrings.FE());
+    }
+
+    protected MultiSourceFetcher(string l) : this()
+    {
+        Lh = l;
+        A(RunJob);
+    }
+
+    private void RunJob(CancellationToken l)
+    {
+        a(l, Clock.A());
+    }
+
+    /// <summary>
+    /// Both checks look at the whole stored list, not at what this call added. Once anything is
+    /// stored, the secondary history is not tried from here.
+    /// </summary>
+    protected override void A(DateTime l)
+    {
+        FetchPrimaryHistory(l);
+        if (base.a().Count > 0)
+        {
+            Log.Debug(m => m(ApiStrings.bMw(), Li, Lh, base.a().Count, l.ToString(ApiStrings.nx())));
+            return;
+        }
+        FetchSecondaryHistory(l);
+        if (base.a().Count > 0)
+        {
+            Log.Debug(m => m(ApiStrings.bMX(), Li, Lh, base.a().Count, l.ToString(ApiStrings.nx())));
+            return;
+        }
+    }
+
+    /// <summary>
+    /// Up to LH - 1 rounds. Each round tries latest, then today's primary history, then the
+    /// secondary history. The first success ends the loop, and a failed round waits 3 s.
+    /// </summary>
+    protected override void A()
+    {
+        for (var i = 1; i < LH; i++)
+        {
+            try
+            {
+                Log.Debug(m => m(ApiStrings.bmD(), Li, Lh, i));
+
+                if (A(RunLatest, out var n))
+                {
+                    Log.Debug(m => m(ApiStrings.bMZ(), Li, Lh, n, LE.cRD));
+                    break;
+                }
+                if (A(RunPrimary, out n))
+                {
+                    Log.Debug(m => m(ApiStrings.bml(), Li, Lh, n, LE.cRD));
+                    break;
+                }
+                if (A(RunSecondary, out n))
+                {
+                    Log.Debug(m => m(ApiStrings.bmd(), Li, Lh, n, LE.cRD));
+                    break;
+                }
+            }
+            catch (Exception e)
+            {
+                Log.Fatal(m => m(ApiStrings.BdS(), e));
+            }
+
+            Thread.Sleep(3000);
+        }
+    }
+
+    private void FetchLatest()
+    {
+        A(Clock.A(), DownloadLatest, ParseLatest);
+    }
+
+    private string RequestLatest()
+    {
+        // Relative to base.c(). All three requests time out after 5 s.
+        var request = E.HttpRequestFactory.A(base.c() + ApiStrings.Bsc(), null);
+        request.Accept = ApiStrings.ed();
+        request.Headers.Add(ApiStrings.eE(), ApiStrings.ee());
+        request.Headers.Add(ApiStrings.eF(), ApiStrings.ef());
+        request.Headers.Add(ApiStrings.eG(), ApiStrings.Bx());
+        request.Timeout = 5000;
+        return A(request);
+    }
+
+    private void FetchPrimaryHistory(DateTime l)
+    {
+        A(l, DownloadPrimaryHistory, ParsePrimaryHistory);
+    }
+
+    private string RequestPrimaryHistory(DateTime l)
+    {
+        // The date is put into the path between two fixed parts.
+        var request = E.HttpRequestFactory.A(base.c() + ApiStrings.BqC() + l.ToString(ApiStrings.Fj()) + ApiStrings.BsD(), null);
+        request.Accept = ApiStrings.ed();
+        request.Headers.Add(ApiStrings.eE(), ApiStrings.ee());
+        request.Headers.Add(ApiStrings.eF(), ApiStrings.ef());
+        request.Headers.Add(ApiStrings.eG(), ApiStrings.Bx());
+        request.Timeout = 5000;
+        return A(request);
+    }
+
+    private void FetchSecondaryHistory(DateTime l)
+    {
+        A(l, DownloadSecondaryHistory, ParseSecondaryHistory);
+    }
+
+    private string RequestSecondaryHistory(DateTime l)
+    {
+        // An absolute URL, so it does not use base.c(). Host is set explicitly below.
+        var request = E.HttpRequestFactory.A(ApiStrings.Bsd() + l.ToString(ApiStrings.Fj()), null);
+        request.Accept = ApiStrings.Fy();
+        request.Headers.Add(ApiStrings.eE(), ApiStrings.FZ());
+        request.Headers.Add(ApiStrings.eF(), ApiStrings.ef());
+        request.Headers.Add(ApiStrings.eG(), ApiStrings.Bx());
+        request.Host = ApiStrings.BrS();
+        request.Timeout = 5000;
+        return A(request);
+    }
+
+    private void RunLatest()
+    {
+        FetchLatest();
+    }
+
+    private void RunPrimary()
+    {
+        A(Clock.A());
+    }
+
+    private void RunSecondary()
+    {
+        FetchSecondaryHistory(Clock.A());
+    }
+
+    private string DownloadLatest(DateTime l)
+    {
+        return RequestLatest();
+    }
+
+    private QuoteEntry ParseLatest(string l)
+    {
+        var data = JsonConvert.DeserializeObject<StatusResponse>(l);
+
+        // With nothing stored, the maximum is 0, so any positive issue number passes that test.
+        var maxIssueNo = base.a().Any() ? base.a().Max(r => r.cRD) : 0;
+        // Returns null when the payload is missing, the draw is not yet due, or the issue is not
+        // newer than the highest stored one.
+        if (data?.Lu?.Lv == null || data.Lu.Lv.Ls > Clock.A() ||
+            data.Lu.Lv.LS <= maxIssueNo || base.a().Any(r => r.cRD == data.Lu.Lv.LS))
+        {
+            return null;
+        }
+
+        var entry = data.Lu.Lv;
+        var txArr = entry.a();
+        return new QuoteEntry(B())
+        {
+            cRc = entry.Ls.AddSeconds(-3),
+            cRD = entry.LS,
+            cRd = txArr[0],
+            cRE = txArr[1],
+            cRe = txArr[2],
+            cRF = txArr[3],
+            cRf = txArr[4],
+            cRG = txArr[5],
+            cRg = txArr[6],
+            cRH = txArr[7],
+            cRh = txArr[8],
+            cRI = txArr[9],
+            cRO = KeyResolver.C(B()),
+            cRo = KeyResolver.c(B())
+        };
+    }
+
+    private string DownloadPrimaryHistory(DateTime l)
+    {
+        return RequestPrimaryHistory(l);
+    }
+
+    private List<QuoteEntry> ParsePrimaryHistory(string l)
+    {
+        var records = new List<QuoteEntry>();
+        var data = JsonConvert.DeserializeObject<StatusList>(l);
+        if (data?.LQ?.LR == null)
+        {
+            return records;
+        }
+
+        // Duplicates are skipped with continue, not break, so every entry is read whatever the
+        // order.
+        foreach (var model in data.LQ.LR.Where(e =>
+                     e.Ls <= Clock.A()))
+        {
+            if (records.Any(item => model.LS == item.cRD) || base.a().Any(item => model.LS == item.cRD) ||
+                model.Ls > Clock.A())
+            {
+                continue;
+            }
+
+            var txArr = model.a();
+            records.Add(new QuoteEntry(B())
+            {
+                cRc = model.Ls.AddSeconds(-3),
+                cRD = model.LS,
+                cRd = txArr[0],
+                cRE = txArr[1],
+                cRe = txArr[2],
+                cRF = txArr[3],
+                cRf = txArr[4],
+                cRG = txArr[5],
+                cRg = txArr[6],
+                cRH = txArr[7],
+                cRh = txArr[8],
+                cRI = txArr[9],
+                cRO = KeyResolver.C(B()),
+                cRo = KeyResolver.c(B())
+            });
+        }
+
+        return records;
+    }
+
+    private string DownloadSecondaryHistory(DateTime l)
+    {
+        return RequestSecondaryHistory(l);
+    }
+
+    private List<QuoteEntry> ParseSecondaryHistory(string l)
+    {
+        var List = new List<QuoteEntry>();
+        var index = l.IndexOf(ApiStrings.Brt());
+        var endIndex = l.IndexOf(ApiStrings.BrU(), index);
+        // The text between the two markers is prefixed with Bft() before loading.
+        var json = l.Substring(index, endIndex - index);
+        var xd = new XmlDocument();
+
+        xd.LoadXml(ApiStrings.Bft() + json);
+        var u = xd.DocumentElement.FirstChild.ChildNodes;
+        foreach (XmlNode item in u)
+        {
+            // Entries whose first child matches Bru() are skipped silently.
+            if (item.FirstChild.InnerText == ApiStrings.Bru())
+            {
+                continue;
+            }
+
+            // A non-numeric or zero id is logged with the raw XML and skipped, not thrown.
+            if (!long.TryParse(item.FirstChild.InnerText, out var Code) || Code == 0)
+            {
+                Log.Error(m => m(ApiStrings.bmK(), Li, Lh, item.InnerXml));
+                continue;
+            }
+            // Stops at the first stored id. Unlike PageRecordFetcher, this batch itself is not
+            // checked for repeats.
+            if (base.a().Any(r => Code == r.cRD))
+            {
+                break;
+            }
+            var EndTime = Convert.ToDateTime(item.ChildNodes[1].InnerText);
+            // A draw not yet due is skipped, and reading continues.
+            if (EndTime > Clock.A())
+            {
+                continue;
+            }
+            List.Add(new QuoteEntry(B())
+            {
+                cRc = EndTime,
+                cRD = Code,
+                cRd = Convert.ToInt32(item.ChildNodes[2].ChildNodes[0].InnerText),
+                cRE = Convert.ToInt32(item.ChildNodes[2].ChildNodes[1].InnerText),
+                cRe = Convert.ToInt32(item.ChildNodes[2].ChildNodes[2].InnerText),
+                cRF = Convert.ToInt32(item.ChildNodes[2].ChildNodes[3].InnerText),
+                cRf = Convert.ToInt32(item.ChildNodes[2].ChildNodes[4].InnerText),
+                cRG = Convert.ToInt32(item.ChildNodes[2].ChildNodes[5].InnerText),
+                cRg = Convert.ToInt32(item.ChildNodes[2].ChildNodes[6].InnerText),
+                cRH = Convert.ToInt32(item.ChildNodes[2].ChildNodes[7].InnerText),
+                cRh = Convert.ToInt32(item.ChildNodes[2].ChildNodes[8].InnerText),
+                cRI = Convert.ToInt32(item.ChildNodes[2].ChildNodes[9].InnerText),
+                cRO = KeyResolver.C(B()),
+                cRo = KeyResolver.c(B())
+            });
+        }
+
+        return List;
+    }
+}
