@@ -9,7 +9,7 @@ namespace Extras;
 /// from aHk().
 /// </summary>
 [Description("JSSCPK10,SGWIN2")]
-internal class SecondaryFetcher : BaseFetcher
+internal class SecondaryFetcher : Sources.MultiSourceFetcher
 {
     private static readonly SecondaryFetcher instance = new(ApiStrings.aHk());
 

@@ -40,7 +40,7 @@ namespace GwinProviders
             Interval = 1000;
             // This is deserialized once per instance. A malformed settings string makes
             // construction throw, and a null string makes JsonConvert throw ArgumentNullException.
-            Config = JsonConvert.DeserializeObject<GwinConfig>(AppRuntime.ApiStrings.GwinSettings());
+            Config = JsonConvert.DeserializeObject<ApiModels.ApiResponse>(AppRuntime.ApiStrings.GwinSettings());
         }
     }
 }

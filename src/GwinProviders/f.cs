@@ -38,20 +38,20 @@ namespace GwinProviders
 			picMain2.Properties.Caption.Appearance.Options.UseBackColor = picMain1.Properties.Caption.Appearance.Options.UseBackColor = true;
 		}
 		/// <summary>
-		/// Throws InvalidCastException unless j is an e.EntryData. The four picMain captions take
+		/// Throws InvalidCastException unless j is a QuoteEntry. The four picMain captions take
 		/// cRd to cRF, then picBk4 to picBk1 take cRf to cRH, which fills the icons left to right
 		/// (x = 12 to 418).
 		/// </summary>
 		public override void UpdateCaptions(StatusMessage j)
 		{
-			picMain1.Properties.Caption.Text = ((e.EntryData)j).cRd.ToString();
-			picMain2.Properties.Caption.Text = ((e.EntryData)j).cRE.ToString();
-			picMain3.Properties.Caption.Text = ((e.EntryData)j).cRe.ToString();
-			picMain4.Properties.Caption.Text = ((e.EntryData)j).cRF.ToString();
-			picBk4.Properties.Caption.Text = ((e.EntryData)j).cRf.ToString();
-			picBk3.Properties.Caption.Text = ((e.EntryData)j).cRG.ToString();
-			picBk2.Properties.Caption.Text = ((e.EntryData)j).cRg.ToString();
-			picBk1.Properties.Caption.Text = ((e.EntryData)j).cRH.ToString();
+			picMain1.Properties.Caption.Text = ((b.QuoteEntry)j).cRd.ToString();
+			picMain2.Properties.Caption.Text = ((b.QuoteEntry)j).cRE.ToString();
+			picMain3.Properties.Caption.Text = ((b.QuoteEntry)j).cRe.ToString();
+			picMain4.Properties.Caption.Text = ((b.QuoteEntry)j).cRF.ToString();
+			picBk4.Properties.Caption.Text = ((b.QuoteEntry)j).cRf.ToString();
+			picBk3.Properties.Caption.Text = ((b.QuoteEntry)j).cRG.ToString();
+			picBk2.Properties.Caption.Text = ((b.QuoteEntry)j).cRg.ToString();
+			picBk1.Properties.Caption.Text = ((b.QuoteEntry)j).cRH.ToString();
 		}
 		protected override void Dispose(bool disposing)
 		{
@@ -267,9 +267,9 @@ namespace GwinProviders
 		/// </summary>
 		public override void UpdateImages(StatusMessage j)
 		{
-			picMain1.Image = GetIndicatorImage(((e.EntryData)j).cRd);
-			picH1.Image = GetIndicatorImage(((e.EntryData)j).cRE);
-			picH2.Image = GetIndicatorImage(((e.EntryData)j).cRe);
+			picMain1.Image = GetIndicatorImage(((b.QuoteEntry)j).cRd);
+			picH1.Image = GetIndicatorImage(((b.QuoteEntry)j).cRE);
+			picH2.Image = GetIndicatorImage(((b.QuoteEntry)j).cRe);
 		}
 		Image GetIndicatorImage(int j)
 		{

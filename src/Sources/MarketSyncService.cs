@@ -46,7 +46,7 @@ namespace Sources
             this.a(l, Clock.A());
         }
 
-        protected override void ExecuteCycle(DateTime l)
+        protected override void A(DateTime l)
         {
             this.LoadHistory(l);
             if (base.a().Count > 0)
@@ -55,7 +55,7 @@ namespace Sources
             }
         }
 
-        protected override void PollWithRetry()
+        protected override void A()
         {
             for (int i = 1; i < base.LH; i++)
             {

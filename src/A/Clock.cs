@@ -1,0 +1,18 @@
+using System;
+
+namespace A;
+
+/// <summary>
+/// The program's one source of the time of day: every schedule, "not yet due" check and request
+/// stamp reads it.
+/// </summary>
+internal static class Clock
+{
+    /// <summary>The local time; the tests set it to run the draw schedules at a fixed hour.</summary>
+    internal static Func<DateTime> Now = () => DateTime.Now;
+
+    public static DateTime A()
+    {
+        return Now();
+    }
+}

@@ -1,0 +1,87 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using App.KeyResolution;
+using b;
+using G;
+using GwinProviders;
+
+namespace AppRuntime;
+
+/// <summary>
+/// Registers every part of the program by its [Description] key: starts each draw service, got
+/// through its [Description("gc")] method, and creates each gateway. Once a second it shows the
+/// part chosen in the drop-down.
+/// </summary>
+internal class MainForm : Form
+{
+    private readonly Dictionary<string, object> parts = new();
+    private readonly ComboBox keys = new() { Dock = DockStyle.Top, DropDownStyle = ComboBoxStyle.DropDownList };
+    private readonly GwinProviders.StatusBarPanel numbers = new() { Dock = DockStyle.Top };
+    private readonly ImageIndicatorPanel indicators = new() { Dock = DockStyle.Top };
+    private readonly ListBox list = new() { Dock = DockStyle.Fill, IntegralHeight = false };
+    private readonly Timer timer = new() { Interval = 1000 };
+
+    public MainForm()
+    {
+        foreach (var type in typeof(MainForm).Assembly.GetTypes()
+                     .Where(t => !t.IsAbstract && t.GetCustomAttribute<DescriptionAttribute>() != null))
+        {
+            var part = typeof(GatewayHandler).IsAssignableFrom(type)
+                ? Activator.CreateInstance(type)
+                : type.GetMethods(BindingFlags.Public | BindingFlags.Static)
+                    .Single(m => m.GetCustomAttribute<DescriptionAttribute>()?.Description == "gc").Invoke(null, null);
+            (part as BackgroundServiceBase)?.Start();
+            parts[KeyResolver.f(part)] = part;
+            keys.Items.Add(KeyResolver.f(part));
+        }
+        keys.SelectedIndex = 0;
+
+        Controls.Add(list);
+        Controls.Add(indicators);
+        Controls.Add(numbers);
+        Controls.Add(keys);
+        Size = new System.Drawing.Size(600, 600);
+        timer.Tick += (sender, e) => ShowChosen();
+        timer.Start();
+    }
+
+    private void ShowChosen()
+    {
+        var lines = new List<string>();
+        switch (parts[(string)keys.SelectedItem])
+        {
+            case BackgroundServiceBase service:
+                if (service.LE != null)
+                {
+                    numbers.UpdateCaptions(service.LE);
+                    indicators.UpdateImages(service.LE);
+                }
+                lines.AddRange(service.a().AsEnumerable().Reverse().Select(d =>
+                    $"{d.cRD}  {d.cRc:yyyy-MM-dd HH:mm:ss}  " + string.Join(",",
+                        new[] { d.cRd, d.cRE, d.cRe, d.cRF, d.cRf, d.cRG, d.cRg, d.cRH, d.cRh, d.cRI }.Where(n => n != 0))));
+                break;
+            case GatewayHandler gateway:
+                lines.AddRange((gateway.Config?.Data?.ListSettings ?? new()).Select(p =>
+                    $"{p.Code}  {p.ProjectName}  {p.ReturnA}/{p.ReturnB}/{p.ReturnC}/{p.ReturnD}  {p.ItemLimit}  {p.ProjectLimit}  {p.LotteryType}"));
+                break;
+        }
+        list.BeginUpdate();
+        list.Items.Clear();
+        list.Items.AddRange(lines.ToArray());
+        list.EndUpdate();
+    }
+
+    protected override void OnFormClosed(FormClosedEventArgs e)
+    {
+        timer.Stop();
+        foreach (var service in parts.Values.OfType<BackgroundServiceBase>())
+        {
+            service.Stop();
+        }
+        base.OnFormClosed(e);
+    }
+}

@@ -1,0 +1,33 @@
+using System.Linq;
+using b;
+using DevExpress.XtraEditors;
+using GwinProviders;
+using Xunit;
+
+public class PanelTests
+{
+    [Fact]
+    public void StatusBarPanel_puts_the_first_eight_numbers_on_its_captions_left_to_right()
+    {
+        var panel = new StatusBarPanel();
+
+        panel.UpdateCaptions(new QuoteEntry(null) { cRd = 1, cRE = 2, cRe = 3, cRF = 4, cRf = 5, cRG = 6, cRg = 7, cRH = 8, cRh = 9, cRI = 10 });
+
+        var captions = panel.Controls.OfType<PictureEdit>().OrderBy(p => p.Left).Select(p => p.Properties.Caption.Text);
+        Assert.Equal(new[] { "1", "2", "3", "4", "5", "6", "7", "8" }, captions);
+    }
+
+    [Fact]
+    public void ImageIndicatorPanel_shows_the_picture_of_1_to_6_and_the_default_for_anything_else()
+    {
+        var panel = new ImageIndicatorPanel();
+        var expected = new[] { ImageResources.Bm(), ImageResources.x(), ImageResources.Y(), ImageResources.y(), ImageResources.Z(), ImageResources.z(), ImageResources.aA(), ImageResources.Bm() };
+
+        for (var number = 0; number <= 7; number++)
+        {
+            panel.UpdateImages(new QuoteEntry(null) { cRd = number, cRE = number, cRe = number });
+
+            Assert.All(panel.Controls.OfType<PictureEdit>(), p => Assert.Same(expected[number], p.Image));
+        }
+    }
+}
