@@ -19,7 +19,7 @@ namespace AppRuntime;
 internal class MainForm : Form
 {
     private readonly Dictionary<string, object> parts = new();
-    private readonly ComboBox keys = new() { Dock = DockStyle.Top, DropDownStyle = ComboBoxStyle.DropDownList };
+    private readonly ComboBox keys = new() { Dock = DockStyle.Top, DropDownStyle = ComboBoxStyle.DropDownList, Sorted = true };
     private readonly GwinProviders.StatusBarPanel numbers = new() { Dock = DockStyle.Top };
     private readonly ImageIndicatorPanel indicators = new() { Dock = DockStyle.Top };
     private readonly ListBox list = new() { Dock = DockStyle.Fill, IntegralHeight = false };
