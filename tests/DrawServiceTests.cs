@@ -14,12 +14,13 @@ using Xunit;
 public class DrawServiceTests
 {
     private static readonly DateTime Noon = DateTime.Today.AddHours(12);
+    private static readonly DateTime Today = Noon.Date;
 
     [Fact]
     public void The_window_lists_every_key_and_starts_the_services_which_store_the_days_draws_and_then_new_ones()
     {
         // Draws come due at 12:03:00 (JSSCPK10) and at 12:03:15 (YGKLC, YGFT).
-        var start = DateTime.Today + new TimeSpan(12, 2, 50);
+        var start = Noon + new TimeSpan(0, 2, 50);
         DrawSite.StartAt(start);
         var jobs = new (BackgroundServiceBase Service, Lottery Lottery)[]
         {
@@ -28,7 +29,7 @@ public class DrawServiceTests
             (MarketSyncService.Instance(), Lottery.YGFT)
         };
         bool Done((BackgroundServiceBase Service, Lottery Lottery) job) =>
-            job.Service.LE?.cRc > start && DrawSite.Stored(job.Service).SequenceEqual(DrawSite.Published(job.Lottery, DateTime.Today));
+            job.Service.LE?.cRc > start && DrawSite.Stored(job.Service).SequenceEqual(DrawSite.Published(job.Lottery, Today));
 
         using (var form = new MainForm())
         {
@@ -45,7 +46,7 @@ public class DrawServiceTests
 
         Assert.All(jobs, job =>
         {
-            Assert.Equal(DrawSite.Published(job.Lottery, DateTime.Today), DrawSite.Stored(job.Service));
+            Assert.Equal(DrawSite.Published(job.Lottery, Today), DrawSite.Stored(job.Service));
             Assert.True(job.Service.LE.cRc > start, job.Service.GetType().Name + " added no new draw");
         });
         Assert.Empty(IdleFetcher.Instance.a());
@@ -58,7 +59,7 @@ public class DrawServiceTests
         DrawSite.StartAt(Noon);
         var fetcher = (MultiSourceFetcher)Activator.CreateInstance(typeof(MultiSourceFetcher),
             BindingFlags.NonPublic | BindingFlags.Instance, null, new object[] { ApiStrings.aHb() }, null);
-        var day = $"{DateTime.Today:yyyy-MM-dd}";
+        var day = $"{Today:yyyy-MM-dd}";
         var page = "<html><body><draws><list><item><i>issue</i><t>time</t><n/></item>" +
                    $"<item><i>2</i><t>{day} 11:00:00</t><n><b>10</b><b>9</b><b>8</b><b>7</b><b>6</b><b>5</b><b>4</b><b>3</b><b>2</b><b>1</b></n></item>" +
                    $"<item><i>x1</i><t>{day} 10:30:00</t><n><b>1</b><b>2</b><b>3</b><b>4</b><b>5</b><b>6</b><b>7</b><b>8</b><b>9</b><b>10</b></n></item>" +
@@ -68,7 +69,7 @@ public class DrawServiceTests
         using (new SiteOverride("sgwin/history/", "{\"LQ\":{\"LR\":[]}}"))
         using (new SiteOverride("kj/", page))
         {
-            DrawSite.LoadHistory(fetcher, DateTime.Today);
+            DrawSite.LoadHistory(fetcher, Today);
         }
 
         Assert.Equal(new[] { $"1 {day} 10:00:00 1,2,3,4,5,6,7,8,9,10", $"2 {day} 11:00:00 10,9,8,7,6,5,4,3,2,1" }, DrawSite.Stored(fetcher));
@@ -84,10 +85,10 @@ public class DrawServiceTests
         using (new SiteOverride("sgwin/history/", "{}"))
         using (new SiteOverride("kj/", ""))
         {
-            DrawSite.LoadHistory(fetcher, DateTime.Today);
+            DrawSite.LoadHistory(fetcher, Today);
         }
 
-        Assert.Equal(DrawSite.Published(Lottery.JSSCPK10, DateTime.Today), DrawSite.Stored(fetcher));
+        Assert.Equal(DrawSite.Published(Lottery.JSSCPK10, Today), DrawSite.Stored(fetcher));
     }
 
     [Theory]
@@ -97,7 +98,7 @@ public class DrawServiceTests
     {
         DrawSite.StartAt(Noon);
         var service = (BackgroundServiceBase)Activator.CreateInstance(type, true);
-        var yesterday = DateTime.Today.AddDays(-1);
+        var yesterday = Today.AddDays(-1);
 
         DrawSite.LoadHistory(service, yesterday);
 
