@@ -5,7 +5,7 @@ using ApiStrings = AppRuntime.ApiStrings;
 namespace Extras;
 
 /// <summary>
-/// Eagerly created singleton. Behaviour comes from BaseFetcher; this class only passes the name
+/// Eagerly created singleton. Behaviour comes from MultiSourceFetcher; this class only passes the name
 /// from aHk().
 /// </summary>
 [Description("JSSCPK10,SGWIN2")]
