@@ -99,10 +99,21 @@ public class DrawServiceTests
         DrawSite.StartAt(Noon);
         var service = (BackgroundServiceBase)Activator.CreateInstance(type, true);
         var yesterday = Today.AddDays(-1);
+        var draws = (Lottery)typeof(Lottery).GetField(lottery).GetValue(null);
 
         DrawSite.LoadHistory(service, yesterday);
 
         // More than 100 draws, the last of them after midnight.
-        Assert.Equal(DrawSite.Published((Lottery)typeof(Lottery).GetField(lottery).GetValue(null), yesterday), DrawSite.Stored(service));
+        Assert.Equal(DrawSite.Published(draws, yesterday), DrawSite.Stored(service));
+
+        // The same last draw, polled as the latest one just after it is due.
+        var last = draws.Published(yesterday, Today.AddHours(1)).First().Time;
+        service = (BackgroundServiceBase)Activator.CreateInstance(type, true);
+        DrawSite.StartAt(last.AddSeconds(-10));
+        DrawSite.LoadHistory(service, yesterday);
+        DrawSite.StartAt(last.AddSeconds(5));
+        typeof(BackgroundServiceBase).GetMethod("A", BindingFlags.NonPublic | BindingFlags.Instance, null, Type.EmptyTypes, null).Invoke(service, null);
+
+        Assert.Equal(DrawSite.Published(draws, yesterday), DrawSite.Stored(service));
     }
 }

@@ -210,6 +210,10 @@ namespace Sources
                             return null;
                         }
                         DateTime dateTime = ct.b();
+                        if (ct.B() == AppRuntime.ApiStrings.Btq())
+                        {
+                            dateTime = dateTime.AddDays(1.0);
+                        }
                         if (dateTime > Clock.A())
                         {
                             return null;

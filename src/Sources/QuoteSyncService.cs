@@ -208,6 +208,10 @@ namespace Sources
                             return null;
                         }
                         DateTime dateTime = ct.b();
+                        if (ct.B() == AppRuntime.ApiStrings.BtS())
+                        {
+                            dateTime = dateTime.AddDays(1.0);
+                        }
                         if (dateTime > Clock.A())
                         {
                             return null;

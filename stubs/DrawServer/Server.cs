@@ -100,7 +100,7 @@ public class Server
             else if (path == "/yg/latest")
             {
                 var draw = Yg(request).Latest(time);
-                body = draw == null ? YgPage(new Draw[0], 0, time) : YgPage(new[] { draw }, 1, draw.Time.Date);
+                body = draw == null ? YgPage(new Draw[0], 0, time) : YgPage(new[] { draw }, 1, Day(draw));
             }
         }
         catch (Exception e) when (e is FormatException || e is ArgumentNullException || e is KeyNotFoundException)
@@ -121,6 +121,12 @@ public class Server
     private static DateTime Day(string date)
     {
         return DateTime.ParseExact(date, "yyyy-MM-dd", CultureInfo.InvariantCulture);
+    }
+
+    /// <summary>The draw day of a draw, the date its issue begins with.</summary>
+    private static DateTime Day(Draw draw)
+    {
+        return DateTime.ParseExact(draw.Issue.ToString().Substring(0, 8), "yyyyMMdd", CultureInfo.InvariantCulture);
     }
 
     private static List<Draw> JSSCPK10(HttpListenerRequest request, DateTime time)
