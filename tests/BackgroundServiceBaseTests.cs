@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using System.Threading;
-using A;
-using b;
+using Utilities;
+using Services;
 using Xunit;
 
 public class BackgroundServiceBaseTests

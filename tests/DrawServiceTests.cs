@@ -4,7 +4,7 @@ using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using AppRuntime;
-using b;
+using Services;
 using DrawServer;
 using Extras;
 using Fetchers;

@@ -6,8 +6,8 @@ using System.Net;
 using System.Reflection;
 using System.Text;
 using System.Threading;
-using A;
-using b;
+using Utilities;
+using Services;
 using DrawServer;
 using Xunit;
 

@@ -1,5 +1,5 @@
 using System.Linq;
-using b;
+using Services;
 using DevExpress.XtraEditors;
 using GwinProviders;
 using Xunit;

@@ -5,8 +5,8 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using App.KeyResolution;
-using b;
-using G;
+using Services;
+using Gateways;
 using GwinProviders;
 
 namespace AppRuntime;

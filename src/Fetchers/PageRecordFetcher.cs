@@ -5,11 +5,11 @@ using System.Linq;
 using System.Threading;
 using System.Xml;
 using App.KeyResolution;
-using b;
+using Services;
 using Common.Logging;
 using GwinProviders;
 using ApiStrings = AppRuntime.ApiStrings;
-using Clock = A.Clock;
+using Clock = Utilities.Clock;
 
 namespace Fetchers;
 
@@ -80,7 +80,7 @@ internal class PageRecordFetcher : BackgroundServiceBase
 
     private string RequestPage(DateTime l)
     {
-        var request = E.HttpRequestFactory.A(ApiStrings.Bsb() + l.ToString(ApiStrings.Fj()), null);
+        var request = Utilities.HttpRequestFactory.A(ApiStrings.Bsb() + l.ToString(ApiStrings.Fj()), null);
         request.Accept = ApiStrings.HP();
         request.Headers.Add(ApiStrings.eE(), ApiStrings.FZ());
         request.Headers.Add(ApiStrings.eF(), ApiStrings.Fn());

@@ -5,8 +5,7 @@ using System.Net.NetworkInformation;
 using System.Windows.Forms;
 using Common.Logging;
 using Newtonsoft.Json;
-using E;
-using G;
+using Gateways;
 using System.Net.Http.Headers;
 using Newtonsoft.Json.Linq;
 

@@ -1,6 +1,6 @@
 using System;
 using System.ComponentModel;
-using b;
+using Services;
 using ApiStrings = AppRuntime.ApiStrings;
 
 namespace Sources;

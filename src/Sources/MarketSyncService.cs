@@ -1,9 +1,8 @@
-using A;
+using Utilities;
 using App.KeyResolution;
-using b;
-using C;
+using Services;
+using ApiModels;
 using Common.Logging;
-using E;
 using GwinProviders;
 using Newtonsoft.Json;
 using System;

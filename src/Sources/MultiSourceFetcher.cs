@@ -5,12 +5,12 @@ using System.Linq;
 using System.Threading;
 using System.Xml;
 using App.KeyResolution;
-using b;
+using Services;
 using Common.Logging;
 using GwinProviders;
 using Newtonsoft.Json;
 using ApiStrings = AppRuntime.ApiStrings;
-using Clock = A.Clock;
+using Clock = Utilities.Clock;
 
 namespace Sources;
 
@@ -128,7 +128,7 @@ internal class MultiSourceFetcher : BackgroundServiceBase
     private string RequestLatest()
     {
         // Relative to base.c(). All three requests time out after 5 s.
-        var request = E.HttpRequestFactory.A(base.c() + ApiStrings.Bsc(), null);
+        var request = Utilities.HttpRequestFactory.A(base.c() + ApiStrings.Bsc(), null);
         request.Accept = ApiStrings.ed();
         request.Headers.Add(ApiStrings.eE(), ApiStrings.ee());
         request.Headers.Add(ApiStrings.eF(), ApiStrings.ef());
@@ -145,7 +145,7 @@ internal class MultiSourceFetcher : BackgroundServiceBase
     private string RequestPrimaryHistory(DateTime l)
     {
         // The date is put into the path between two fixed parts.
-        var request = E.HttpRequestFactory.A(base.c() + ApiStrings.BqC() + l.ToString(ApiStrings.Fj()) + ApiStrings.BsD(), null);
+        var request = Utilities.HttpRequestFactory.A(base.c() + ApiStrings.BqC() + l.ToString(ApiStrings.Fj()) + ApiStrings.BsD(), null);
         request.Accept = ApiStrings.ed();
         request.Headers.Add(ApiStrings.eE(), ApiStrings.ee());
         request.Headers.Add(ApiStrings.eF(), ApiStrings.ef());
@@ -162,7 +162,7 @@ internal class MultiSourceFetcher : BackgroundServiceBase
     private string RequestSecondaryHistory(DateTime l)
     {
         // An absolute URL, so it does not use base.c(). Host is set explicitly below.
-        var request = E.HttpRequestFactory.A(ApiStrings.Bsd() + l.ToString(ApiStrings.Fj()), null);
+        var request = Utilities.HttpRequestFactory.A(ApiStrings.Bsd() + l.ToString(ApiStrings.Fj()), null);
         request.Accept = ApiStrings.Fy();
         request.Headers.Add(ApiStrings.eE(), ApiStrings.FZ());
         request.Headers.Add(ApiStrings.eF(), ApiStrings.ef());

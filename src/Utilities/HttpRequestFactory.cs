@@ -1,6 +1,6 @@
 using System.Net;
 
-namespace E;
+namespace Utilities;
 
 internal static class HttpRequestFactory
 {

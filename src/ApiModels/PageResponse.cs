@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-namespace C;
+namespace ApiModels;
 
 /// <summary>A page of draws from the YG source; Ng 0 is a good reply.</summary>
 internal class PageResponse

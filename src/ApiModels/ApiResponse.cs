@@ -4,7 +4,6 @@ using System.Net.Http;
 using System.Windows.Forms;
 using Common.Logging;
 using Newtonsoft.Json;
-using G;
 using LotteryProjects;
 using System.Net.Http.Headers;
 using Newtonsoft.Json.Linq;

@@ -6,9 +6,9 @@ using System.Text;
 using System.Threading;
 using Common.Logging;
 using ApiStrings = AppRuntime.ApiStrings;
-using Clock = A.Clock;
+using Clock = Utilities.Clock;
 
-namespace b;
+namespace Services;
 
 /// <summary>
 /// The base of every draw service: it keeps the day's draws by issue and runs the service's job,

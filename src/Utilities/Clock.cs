@@ -1,6 +1,6 @@
 using System;
 
-namespace A;
+namespace Utilities;
 
 /// <summary>
 /// The program's one source of the time of day: every schedule, "not yet due" check and request

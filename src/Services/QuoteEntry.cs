@@ -1,7 +1,7 @@
 using System;
 using App.KeyResolution;
 
-namespace b;
+namespace Services;
 
 /// <summary>One stored draw.</summary>
 internal class QuoteEntry : StatusMessage

@@ -4,7 +4,7 @@ using App.KeyResolution;
 
 namespace GwinProviders
 {
-	internal class StatusBarPanel : f.ViewBase
+	internal class StatusBarPanel : Views.ViewBase
 	{
 		DevExpress.XtraEditors.PictureEdit picBk1;
 		DevExpress.XtraEditors.PictureEdit picBk2;
@@ -44,14 +44,14 @@ namespace GwinProviders
 		/// </summary>
 		public override void UpdateCaptions(StatusMessage j)
 		{
-			picMain1.Properties.Caption.Text = ((b.QuoteEntry)j).cRd.ToString();
-			picMain2.Properties.Caption.Text = ((b.QuoteEntry)j).cRE.ToString();
-			picMain3.Properties.Caption.Text = ((b.QuoteEntry)j).cRe.ToString();
-			picMain4.Properties.Caption.Text = ((b.QuoteEntry)j).cRF.ToString();
-			picBk4.Properties.Caption.Text = ((b.QuoteEntry)j).cRf.ToString();
-			picBk3.Properties.Caption.Text = ((b.QuoteEntry)j).cRG.ToString();
-			picBk2.Properties.Caption.Text = ((b.QuoteEntry)j).cRg.ToString();
-			picBk1.Properties.Caption.Text = ((b.QuoteEntry)j).cRH.ToString();
+			picMain1.Properties.Caption.Text = ((Services.QuoteEntry)j).cRd.ToString();
+			picMain2.Properties.Caption.Text = ((Services.QuoteEntry)j).cRE.ToString();
+			picMain3.Properties.Caption.Text = ((Services.QuoteEntry)j).cRe.ToString();
+			picMain4.Properties.Caption.Text = ((Services.QuoteEntry)j).cRF.ToString();
+			picBk4.Properties.Caption.Text = ((Services.QuoteEntry)j).cRf.ToString();
+			picBk3.Properties.Caption.Text = ((Services.QuoteEntry)j).cRG.ToString();
+			picBk2.Properties.Caption.Text = ((Services.QuoteEntry)j).cRg.ToString();
+			picBk1.Properties.Caption.Text = ((Services.QuoteEntry)j).cRH.ToString();
 		}
 		protected override void Dispose(bool disposing)
 		{
@@ -252,7 +252,7 @@ namespace GwinProviders
 
 		#endregion
 	}
-	internal class ImageIndicatorPanel : f.ViewBase
+	internal class ImageIndicatorPanel : Views.ViewBase
 	{
 		DevExpress.XtraEditors.PictureEdit picMain1;
 		DevExpress.XtraEditors.PictureEdit picH1;
@@ -267,9 +267,9 @@ namespace GwinProviders
 		/// </summary>
 		public override void UpdateImages(StatusMessage j)
 		{
-			picMain1.Image = GetIndicatorImage(((b.QuoteEntry)j).cRd);
-			picH1.Image = GetIndicatorImage(((b.QuoteEntry)j).cRE);
-			picH2.Image = GetIndicatorImage(((b.QuoteEntry)j).cRe);
+			picMain1.Image = GetIndicatorImage(((Services.QuoteEntry)j).cRd);
+			picH1.Image = GetIndicatorImage(((Services.QuoteEntry)j).cRE);
+			picH2.Image = GetIndicatorImage(((Services.QuoteEntry)j).cRe);
 		}
 		Image GetIndicatorImage(int j)
 		{

@@ -1,4 +1,4 @@
-namespace G;
+namespace Gateways;
 
 /// <summary>A betting gateway: its keys, its poll interval and its settings.</summary>
 internal abstract class GatewayHandler

@@ -1,7 +1,6 @@
 using System;
-using Clock = A.Clock;
 
-namespace E;
+namespace Utilities;
 
 internal static class UnixTimeConverter
 {

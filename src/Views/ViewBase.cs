@@ -1,7 +1,7 @@
 using System.Windows.Forms;
 using App.KeyResolution;
 
-namespace f;
+namespace Views;
 
 /// <summary>A panel that shows a draw; each panel overrides what it shows.</summary>
 internal class ViewBase : UserControl
