@@ -18,13 +18,13 @@ public class BackgroundServiceBaseTests
 
         public CountingService(TimeSpan opens, TimeSpan first, TimeSpan last, int drawsInDay)
         {
-            Le = opens;
-            LF = first;
-            Lf = last;
-            Lg = drawsInDay;
+            DayStart = opens;
+            FirstDraw = first;
+            LastDraw = last;
+            DrawsPerDay = drawsInDay;
         }
 
-        protected override void A(DateTime date)
+        protected override void LoadDay(DateTime date)
         {
             Histories.Add(date);
             if (FailNextHistory)
@@ -32,10 +32,10 @@ public class BackgroundServiceBaseTests
                 FailNextHistory = false;
                 throw new InvalidOperationException();
             }
-            A(date, d => "", s => new List<QuoteEntry> { new(this) { cRD = 2 }, new(this) { cRD = 1 } });
+            Fetch(date, d => "", s => new List<QuoteEntry> { new(this) { cRD = 2 }, new(this) { cRD = 1 } });
         }
 
-        protected override void A()
+        protected override void Poll()
         {
             Polls++;
         }
@@ -43,7 +43,7 @@ public class BackgroundServiceBaseTests
         public void Run(DateTime now, int milliseconds)
         {
             using var cancellation = new CancellationTokenSource(milliseconds);
-            a(cancellation.Token, now);
+            RunSchedule(cancellation.Token, now);
         }
     }
 
@@ -84,7 +84,7 @@ public class BackgroundServiceBaseTests
         }
 
         Assert.Equal(new[] { Day.AddHours(22), Day.AddHours(23), Day.AddDays(1).AddHours(1) }, service.Histories);
-        Assert.Equal(new long[] { 1, 2 }, service.a().Select(e => e.cRD));
-        Assert.Equal(2, service.LE.cRD);
+        Assert.Equal(new long[] { 1, 2 }, service.GetEntries().Select(e => e.cRD));
+        Assert.Equal(2, service.Latest.cRD);
     }
 }

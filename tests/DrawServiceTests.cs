@@ -29,7 +29,7 @@ public class DrawServiceTests
             (MarketSyncService.Instance(), Lottery.YGFT)
         };
         bool Done((BackgroundServiceBase Service, Lottery Lottery) job) =>
-            job.Service.LE?.cRc > start && DrawSite.Stored(job.Service).SequenceEqual(DrawSite.Published(job.Lottery, Today));
+            job.Service.Latest?.cRc > start && DrawSite.Stored(job.Service).SequenceEqual(DrawSite.Published(job.Lottery, Today));
 
         using (var form = new MainForm())
         {
@@ -47,10 +47,10 @@ public class DrawServiceTests
         Assert.All(jobs, job =>
         {
             Assert.Equal(DrawSite.Published(job.Lottery, Today), DrawSite.Stored(job.Service));
-            Assert.True(job.Service.LE.cRc > start, job.Service.GetType().Name + " added no new draw");
+            Assert.True(job.Service.Latest.cRc > start, job.Service.GetType().Name + " added no new draw");
         });
-        Assert.Empty(IdleFetcher.Instance.a());
-        Assert.Empty(StubFetcher.Instance.a());
+        Assert.Empty(IdleFetcher.Instance.GetEntries());
+        Assert.Empty(StubFetcher.Instance.GetEntries());
     }
 
     [Fact]
@@ -112,7 +112,7 @@ public class DrawServiceTests
         DrawSite.StartAt(last.AddSeconds(-10));
         DrawSite.LoadHistory(service, yesterday);
         DrawSite.StartAt(last.AddSeconds(5));
-        typeof(BackgroundServiceBase).GetMethod("A", BindingFlags.NonPublic | BindingFlags.Instance, null, Type.EmptyTypes, null).Invoke(service, null);
+        typeof(BackgroundServiceBase).GetMethod("Poll", BindingFlags.NonPublic | BindingFlags.Instance, null, Type.EmptyTypes, null).Invoke(service, null);
 
         Assert.Equal(DrawSite.Published(draws, yesterday), DrawSite.Stored(service));
     }

@@ -36,13 +36,13 @@ internal static class DrawSite
 
     public static void LoadHistory(BackgroundServiceBase service, DateTime date)
     {
-        typeof(BackgroundServiceBase).GetMethod("A", BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { typeof(DateTime) }, null)
+        typeof(BackgroundServiceBase).GetMethod("LoadDay", BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { typeof(DateTime) }, null)
             .Invoke(service, new object[] { date });
     }
 
     public static List<string> Stored(BackgroundServiceBase service)
     {
-        return service.a().Select(e => $"{e.cRD} {e.cRc:yyyy-MM-dd HH:mm:ss} " + string.Join(",",
+        return service.GetEntries().Select(e => $"{e.cRD} {e.cRc:yyyy-MM-dd HH:mm:ss} " + string.Join(",",
             new[] { e.cRd, e.cRE, e.cRe, e.cRF, e.cRf, e.cRG, e.cRg, e.cRH, e.cRh, e.cRI }.Where(n => n != 0))).ToList();
     }
 

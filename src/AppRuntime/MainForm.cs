@@ -55,12 +55,12 @@ internal class MainForm : Form
         switch (parts[(string)keys.SelectedItem])
         {
             case BackgroundServiceBase service:
-                if (service.LE != null)
+                if (service.Latest != null)
                 {
-                    numbers.UpdateCaptions(service.LE);
-                    indicators.UpdateImages(service.LE);
+                    numbers.UpdateCaptions(service.Latest);
+                    indicators.UpdateImages(service.Latest);
                 }
-                lines.AddRange(service.a().AsEnumerable().Reverse().Select(d =>
+                lines.AddRange(service.GetEntries().AsEnumerable().Reverse().Select(d =>
                     $"{d.cRD}  {d.cRc:yyyy-MM-dd HH:mm:ss}  " + string.Join(",",
                         new[] { d.cRd, d.cRE, d.cRe, d.cRF, d.cRf, d.cRG, d.cRg, d.cRH, d.cRh, d.cRI }.Where(n => n != 0))));
                 break;

@@ -34,33 +34,33 @@ internal class PageRecordFetcher : BackgroundServiceBase
 
     private PageRecordFetcher()
     {
-        Le = new TimeSpan(8, 0, 5);
-        LF = new TimeSpan(8, 1, 15);
-        Lf = new TimeSpan(4, 0, 0);
-        Lh = ApiStrings.agx();
-        base.A(ApiStrings.FE());
-        Lg = 960;
+        DayStart = new TimeSpan(8, 0, 5);
+        FirstDraw = new TimeSpan(8, 1, 15);
+        LastDraw = new TimeSpan(4, 0, 0);
+        Source = ApiStrings.agx();
+        base.SetLottery(ApiStrings.FE());
+        DrawsPerDay = 960;
         // The job is registered last, after all settings above are assigned.
-        A(RunJob);
+        RegisterJob(RunJob);
     }
 
     private void RunJob(CancellationToken l)
     {
-        a(l, Clock.A());
+        RunSchedule(l, Clock.A());
     }
 
-    protected override void A()
+    protected override void Poll()
     {
-        // Makes LH - 1 attempts at most, and none when LH is 1 or less. The first success ends the
+        // Makes AttemptLimit - 1 attempts at most, and none when AttemptLimit is 1 or less. The first success ends the
         // loop. Exceptions are logged and the loop waits 3 s before retrying.
-        for (var attempt = 1; attempt < LH; attempt++)
+        for (var attempt = 1; attempt < AttemptLimit; attempt++)
         {
             try
             {
-                Log.Debug(m => m(ApiStrings.bmD(), Li, Lh, attempt));
-                if (A(FetchNow, out var count))
+                Log.Debug(m => m(ApiStrings.bmD(), Lottery, Source, attempt));
+                if (TryFetch(FetchNow, out var count))
                 {
-                    Log.Debug(m => m(ApiStrings.bmn(), Li, Lh, count, LE.cRD));
+                    Log.Debug(m => m(ApiStrings.bmn(), Lottery, Source, count, Latest.cRD));
                     break;
                 }
             }
@@ -73,9 +73,9 @@ internal class PageRecordFetcher : BackgroundServiceBase
         }
     }
 
-    protected override void A(DateTime l)
+    protected override void LoadDay(DateTime l)
     {
-        A(l, DownloadPage, ParseRecords);
+        Fetch(l, DownloadPage, ParseRecords);
     }
 
     private string RequestPage(DateTime l)
@@ -89,7 +89,7 @@ internal class PageRecordFetcher : BackgroundServiceBase
         request.Headers.Add(ApiStrings.eG(), ApiStrings.Bx());
         request.Timeout = 30000;
 
-        var html = A(request);
+        var html = ReadResponse(request);
 
         // The end marker is searched from the start marker onward, so an earlier end marker is
         // ignored. If either marker is missing, string.Empty is returned.
@@ -108,7 +108,7 @@ internal class PageRecordFetcher : BackgroundServiceBase
 
     private void FetchNow()
     {
-        A(Clock.A());
+        LoadDay(Clock.A());
     }
 
     private string DownloadPage(DateTime l)
@@ -131,7 +131,7 @@ internal class PageRecordFetcher : BackgroundServiceBase
             var id = Convert.ToInt64(nodes[i].InnerText);
             // Stops at the first id already in this batch or already stored. Later nodes are never
             // read.
-            if (records.Any(r => id == r.cRD) || base.a().Any(r => id == r.cRD))
+            if (records.Any(r => id == r.cRD) || base.GetEntries().Any(r => id == r.cRD))
             {
                 break;
             }
@@ -144,7 +144,7 @@ internal class PageRecordFetcher : BackgroundServiceBase
                 continue;
             }
 
-            records.Add(new QuoteEntry(B())
+            records.Add(new QuoteEntry(GetSender())
             {
                 cRc = time,
                 cRD = id,
@@ -158,8 +158,8 @@ internal class PageRecordFetcher : BackgroundServiceBase
                 cRH = Convert.ToInt32(nodes[i + 2].ChildNodes[7].InnerText),
                 cRh = Convert.ToInt32(nodes[i + 2].ChildNodes[8].InnerText),
                 cRI = Convert.ToInt32(nodes[i + 2].ChildNodes[9].InnerText),
-                cRO = KeyResolver.C(B()),
-                cRo = KeyResolver.c(B())
+                cRO = KeyResolver.C(GetSender()),
+                cRo = KeyResolver.c(GetSender())
             });
         }
 

@@ -20,35 +20,35 @@ internal abstract class BackgroundServiceBase
     protected static readonly ILog Log = LogManager.GetLogger<BackgroundServiceBase>();
 
     /// <summary>The time of day at which the draw day opens.</summary>
-    protected TimeSpan Le;
+    protected TimeSpan DayStart;
 
     /// <summary>The first draw of the day.</summary>
-    protected TimeSpan LF;
+    protected TimeSpan FirstDraw;
 
-    /// <summary>The last draw of the day, on the next day when earlier than LF.</summary>
-    protected TimeSpan Lf;
+    /// <summary>The last draw of the day, on the next day when earlier than FirstDraw.</summary>
+    protected TimeSpan LastDraw;
 
     /// <summary>Draws in a day; 0 sets no limit.</summary>
-    protected int Lg;
+    protected int DrawsPerDay;
 
-    /// <summary>A poll makes LH - 1 attempts.</summary>
-    protected int LH = 10;
+    /// <summary>A poll makes AttemptLimit - 1 attempts.</summary>
+    protected int AttemptLimit = 10;
 
     /// <summary>The source.</summary>
-    protected string Lh;
+    protected string Source;
 
     /// <summary>The lottery.</summary>
-    protected string Li;
+    protected string Lottery;
 
     /// <summary>The newest stored draw.</summary>
-    public QuoteEntry LE;
+    public QuoteEntry Latest;
 
     private readonly List<QuoteEntry> entries = new();
     private Action<CancellationToken> job;
     private CancellationTokenSource cancellation;
 
     /// <summary>A copy of the stored draws, by issue.</summary>
-    public List<QuoteEntry> a()
+    public List<QuoteEntry> GetEntries()
     {
         lock (entries)
         {
@@ -57,23 +57,23 @@ internal abstract class BackgroundServiceBase
     }
 
     /// <summary>The service itself, the sender of its entries.</summary>
-    protected object B()
+    protected object GetSender()
     {
         return this;
     }
 
-    /// <summary>The source's base address, the setting stored under Lh.</summary>
-    protected string c()
+    /// <summary>The source's base address, the setting stored under Source.</summary>
+    protected string GetBaseAddress()
     {
-        return ApiStrings.Get(Lh);
+        return ApiStrings.Get(Source);
     }
 
-    protected void A(string lottery)
+    protected void SetLottery(string lottery)
     {
-        Li = lottery;
+        Lottery = lottery;
     }
 
-    protected void A(Action<CancellationToken> job)
+    protected void RegisterJob(Action<CancellationToken> job)
     {
         this.job = job;
     }
@@ -97,34 +97,34 @@ internal abstract class BackgroundServiceBase
 
     /// <summary>
     /// The job's loop until cancelled, a round every 5 s, the first at now: a new draw day clears
-    /// the draws and loads the history; inside the draw window, while fewer than Lg draws are
+    /// the draws and loads the history; inside the draw window, while fewer than DrawsPerDay draws are
     /// stored, it polls. What throws is logged and tried again on the next round.
     /// </summary>
-    protected void a(CancellationToken token, DateTime now)
+    protected void RunSchedule(CancellationToken token, DateTime now)
     {
         DateTime? loadedDay = null;
         while (!token.IsCancellationRequested)
         {
             try
             {
-                var day = (now - Le).Date;
+                var day = (now - DayStart).Date;
                 if (day != loadedDay)
                 {
                     lock (entries)
                     {
                         entries.Clear();
                     }
-                    A(now);
+                    LoadDay(now);
                     loadedDay = day;
                 }
-                var last = day + Lf;
-                if (Lf < LF)
+                var last = day + LastDraw;
+                if (LastDraw < FirstDraw)
                 {
                     last = last.AddDays(1);
                 }
-                if (now >= day + LF && now <= last && (Lg == 0 || a().Count < Lg))
+                if (now >= day + FirstDraw && now <= last && (DrawsPerDay == 0 || GetEntries().Count < DrawsPerDay))
                 {
-                    A();
+                    Poll();
                 }
             }
             catch (Exception e)
@@ -137,26 +137,26 @@ internal abstract class BackgroundServiceBase
     }
 
     /// <summary>Loads a date's history.</summary>
-    protected abstract void A(DateTime date);
+    protected abstract void LoadDay(DateTime date);
 
     /// <summary>Polls for the newest draw.</summary>
-    protected abstract void A();
+    protected abstract void Poll();
 
     /// <summary>Runs the fetch; true when it stored new draws, as many as added.</summary>
-    protected bool A(Action fetch, out int added)
+    protected bool TryFetch(Action fetch, out int added)
     {
-        var before = a().Count;
+        var before = GetEntries().Count;
         fetch();
-        added = a().Count - before;
+        added = GetEntries().Count - before;
         return added > 0;
     }
 
-    protected void A(DateTime date, Func<DateTime, string> download, Func<string, List<QuoteEntry>> parse)
+    protected void Fetch(DateTime date, Func<DateTime, string> download, Func<string, List<QuoteEntry>> parse)
     {
         Store(parse(download(date)));
     }
 
-    protected void A(DateTime date, Func<DateTime, string> download, Func<string, QuoteEntry> parse)
+    protected void Fetch(DateTime date, Func<DateTime, string> download, Func<string, QuoteEntry> parse)
     {
         var entry = parse(download(date));
         if (entry != null)
@@ -166,7 +166,7 @@ internal abstract class BackgroundServiceBase
     }
 
     /// <summary>The response body as UTF-8 text.</summary>
-    protected string A(HttpWebRequest request)
+    protected string ReadResponse(HttpWebRequest request)
     {
         using var response = request.GetResponse();
         using var reader = new StreamReader(response.GetResponseStream(), Encoding.UTF8);
@@ -183,7 +183,7 @@ internal abstract class BackgroundServiceBase
         {
             entries.AddRange(found);
             entries.Sort((x, y) => x.cRD.CompareTo(y.cRD));
-            LE = entries[entries.Count - 1];
+            Latest = entries[entries.Count - 1];
         }
     }
 }

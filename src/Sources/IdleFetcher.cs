@@ -6,7 +6,7 @@ using ApiStrings = AppRuntime.ApiStrings;
 namespace Sources;
 
 /// <summary>
-/// Schedule, Lg and name are set, but no job is registered and both overrides are empty. Nothing is
+/// Schedule, DrawsPerDay and name are set, but no job is registered and both overrides are empty. Nothing is
 /// downloaded or stored.
 /// </summary>
 [Description("JSSCPK10,SGWIN3")]
@@ -27,19 +27,19 @@ internal class IdleFetcher : BackgroundServiceBase
 
     private IdleFetcher()
     {
-        Le = new TimeSpan(6, 59, 15);
-        LF = new TimeSpan(7, 0, 30);
-        Lf = new TimeSpan(5, 59, 15);
-        Lg = 1104;
-        Lh = ApiStrings.aHK();
-        A(ApiStrings.FE());
+        DayStart = new TimeSpan(6, 59, 15);
+        FirstDraw = new TimeSpan(7, 0, 30);
+        LastDraw = new TimeSpan(5, 59, 15);
+        DrawsPerDay = 1104;
+        Source = ApiStrings.aHK();
+        SetLottery(ApiStrings.FE());
     }
 
-    protected override void A(DateTime l)
+    protected override void LoadDay(DateTime l)
     {
     }
 
-    protected override void A()
+    protected override void Poll()
     {
     }
 }

@@ -33,37 +33,37 @@ namespace Sources
 
         MarketSyncService()
         {
-            base.Le = new TimeSpan(0, 4, 30);
-            base.LF = new TimeSpan(0, 8, 15);
-            base.Lf = new TimeSpan(0, 3, 15);
-            base.A(AppRuntime.ApiStrings.nL());
-            base.A(this.RunLoop);
+            base.DayStart = new TimeSpan(0, 4, 30);
+            base.FirstDraw = new TimeSpan(0, 8, 15);
+            base.LastDraw = new TimeSpan(0, 3, 15);
+            base.SetLottery(AppRuntime.ApiStrings.nL());
+            base.RegisterJob(this.RunLoop);
         }
 
         void RunLoop(CancellationToken l)
         {
-            this.a(l, Clock.A());
+            this.RunSchedule(l, Clock.A());
         }
 
-        protected override void A(DateTime l)
+        protected override void LoadDay(DateTime l)
         {
             this.LoadHistory(l);
-            if (base.a().Count > 0)
+            if (base.GetEntries().Count > 0)
             {
-                Log.Debug(m => m.Invoke(AppRuntime.ApiStrings.BQY(), this.Li, this.Lh, base.a().Count, l.ToString(AppRuntime.ApiStrings.nx())));
+                Log.Debug(m => m.Invoke(AppRuntime.ApiStrings.BQY(), this.Lottery, this.Source, base.GetEntries().Count, l.ToString(AppRuntime.ApiStrings.nx())));
             }
         }
 
-        protected override void A()
+        protected override void Poll()
         {
-            for (int i = 1; i < base.LH; i++)
+            for (int i = 1; i < base.AttemptLimit; i++)
             {
                 try
                 {
-                    Log.Debug(m => m.Invoke(AppRuntime.ApiStrings.bMx(), this.Li, i));
-                    if (this.A(new Action(this.PollLatest), out int num))
+                    Log.Debug(m => m.Invoke(AppRuntime.ApiStrings.bMx(), this.Lottery, i));
+                    if (this.TryFetch(new Action(this.PollLatest), out int num))
                     {
-                        Log.Debug(m => m.Invoke(AppRuntime.ApiStrings.bmN(), this.Li, num, this.LE.cRD));
+                        Log.Debug(m => m.Invoke(AppRuntime.ApiStrings.bmN(), this.Lottery, num, this.Latest.cRD));
                         break;
                     }
                 }
@@ -77,7 +77,7 @@ namespace Sources
 
         void LoadHistory(DateTime l)
         {
-            this.A(l, m => this.RequestPage(l, 1), m =>
+            this.Fetch(l, m => this.RequestPage(l, 1), m =>
             {
                 List<QuoteEntry> list = new List<QuoteEntry>();
                 PageResponse o = JsonConvert.DeserializeObject<PageResponse>(m);
@@ -125,10 +125,10 @@ namespace Sources
                 if (!(dateTime > Clock.A()))
                 {
                     long num = item.a();
-                    if (!l.Any(x => x.cRD == num) && !base.a().Any(x => x.cRD == num))
+                    if (!l.Any(x => x.cRD == num) && !base.GetEntries().Any(x => x.cRD == num))
                     {
                         List<int> list = item.A();
-                        QuoteEntry item2 = new QuoteEntry(base.B())
+                        QuoteEntry item2 = new QuoteEntry(base.GetSender())
                         {
                             cRc = dateTime,
                             cRD = item.a(),
@@ -142,8 +142,8 @@ namespace Sources
                             cRH = list[7],
                             cRh = list[8],
                             cRI = list[9],
-                            cRO = KeyResolver.C(base.B()),
-                            cRo = KeyResolver.c(base.B())
+                            cRO = KeyResolver.C(base.GetSender()),
+                            cRo = KeyResolver.c(base.GetSender())
                         };
                         l.Add(item2);
                     }
@@ -153,7 +153,7 @@ namespace Sources
 
         void FetchLatest()
         {
-            this.A(Clock.A(), m => this.GetLatestJson(m), m => this.ParseLatest(m));
+            this.Fetch(Clock.A(), m => this.GetLatestJson(m), m => this.ParseLatest(m));
         }
 
         string RequestLatestJson()
@@ -166,7 +166,7 @@ namespace Sources
             httpWebRequest.Host = AppRuntime.ApiStrings.BrY();
             httpWebRequest.Referer = AppRuntime.ApiStrings.Bry();
             httpWebRequest.Timeout = 5000;
-            return this.A(httpWebRequest);
+            return this.ReadResponse(httpWebRequest);
         }
 
         string RequestPage(DateTime l, int m)
@@ -178,7 +178,7 @@ namespace Sources
             httpWebRequest.Host = AppRuntime.ApiStrings.BrY();
             httpWebRequest.Referer = AppRuntime.ApiStrings.Bry();
             httpWebRequest.Timeout = 5000;
-            return this.A(httpWebRequest);
+            return this.ReadResponse(httpWebRequest);
         }
         void PollLatest()
         {
@@ -201,10 +201,10 @@ namespace Sources
                 {
                     PageItem ct = o.Nh.Ni.First();
                     long num3 = ct.a();
-                    long? num4 = base.LE?.cRD;
+                    long? num4 = base.Latest?.cRD;
                     if (num3 > num4.GetValueOrDefault() & num4.HasValue)
                     {
-                        if (base.a().Any(x => x.cRD == num3))
+                        if (base.GetEntries().Any(x => x.cRD == num3))
                         {
                             return null;
                         }
@@ -219,7 +219,7 @@ namespace Sources
                         }
 
                         List<int> list = ct.A();
-                        QuoteEntry item = new QuoteEntry(base.B())
+                        QuoteEntry item = new QuoteEntry(base.GetSender())
                         {
                             cRc = dateTime,
                             cRD = num3,
@@ -233,8 +233,8 @@ namespace Sources
                             cRH = list[7],
                             cRh = list[8],
                             cRI = list[9],
-                            cRO = KeyResolver.C(base.B()),
-                            cRo = KeyResolver.c(base.B())
+                            cRO = KeyResolver.C(base.GetSender()),
+                            cRo = KeyResolver.c(base.GetSender())
                         };
                         return item;
                     }

@@ -36,7 +36,7 @@ internal class MultiSourceFetcher : BackgroundServiceBase
             if (instance == null)
             {
                 // The protected constructor runs the private one first for the schedule, then sets
-                // Lh and registers the job. Only this path registers RunJob.
+                // Source and registers the job. Only this path registers RunJob.
                 instance = new MultiSourceFetcher(ApiStrings.aHb());
             }
             return instance;
@@ -45,69 +45,69 @@ internal class MultiSourceFetcher : BackgroundServiceBase
 
     private MultiSourceFetcher()
     {
-        Le = new TimeSpan(0, 0, 0);
-        LF = new TimeSpan(0, 0, 30);
-        Lf = new TimeSpan(23, 59, 15);
-        Lh = ApiStrings.aHb();
-        base.A(ApiStrings.FE());
+        DayStart = new TimeSpan(0, 0, 0);
+        FirstDraw = new TimeSpan(0, 0, 30);
+        LastDraw = new TimeSpan(23, 59, 15);
+        Source = ApiStrings.aHb();
+        base.SetLottery(ApiStrings.FE());
     }
 
     protected MultiSourceFetcher(string l) : this()
     {
-        Lh = l;
-        A(RunJob);
+        Source = l;
+        RegisterJob(RunJob);
     }
 
     private void RunJob(CancellationToken l)
     {
-        a(l, Clock.A());
+        RunSchedule(l, Clock.A());
     }
 
     /// <summary>
     /// Both checks look at the whole stored list, not at what this call added. Once anything is
     /// stored, the secondary history is not tried from here.
     /// </summary>
-    protected override void A(DateTime l)
+    protected override void LoadDay(DateTime l)
     {
         FetchPrimaryHistory(l);
-        if (base.a().Count > 0)
+        if (base.GetEntries().Count > 0)
         {
-            Log.Debug(m => m(ApiStrings.bMw(), Li, Lh, base.a().Count, l.ToString(ApiStrings.nx())));
+            Log.Debug(m => m(ApiStrings.bMw(), Lottery, Source, base.GetEntries().Count, l.ToString(ApiStrings.nx())));
             return;
         }
         FetchSecondaryHistory(l);
-        if (base.a().Count > 0)
+        if (base.GetEntries().Count > 0)
         {
-            Log.Debug(m => m(ApiStrings.bMX(), Li, Lh, base.a().Count, l.ToString(ApiStrings.nx())));
+            Log.Debug(m => m(ApiStrings.bMX(), Lottery, Source, base.GetEntries().Count, l.ToString(ApiStrings.nx())));
             return;
         }
     }
 
     /// <summary>
-    /// Up to LH - 1 rounds. Each round tries latest, then today's primary history, then the
+    /// Up to AttemptLimit - 1 rounds. Each round tries latest, then today's primary history, then the
     /// secondary history. The first success ends the loop, and a failed round waits 3 s.
     /// </summary>
-    protected override void A()
+    protected override void Poll()
     {
-        for (var i = 1; i < LH; i++)
+        for (var i = 1; i < AttemptLimit; i++)
         {
             try
             {
-                Log.Debug(m => m(ApiStrings.bmD(), Li, Lh, i));
+                Log.Debug(m => m(ApiStrings.bmD(), Lottery, Source, i));
 
-                if (A(RunLatest, out var n))
+                if (TryFetch(RunLatest, out var n))
                 {
-                    Log.Debug(m => m(ApiStrings.bMZ(), Li, Lh, n, LE.cRD));
+                    Log.Debug(m => m(ApiStrings.bMZ(), Lottery, Source, n, Latest.cRD));
                     break;
                 }
-                if (A(RunPrimary, out n))
+                if (TryFetch(RunPrimary, out n))
                 {
-                    Log.Debug(m => m(ApiStrings.bml(), Li, Lh, n, LE.cRD));
+                    Log.Debug(m => m(ApiStrings.bml(), Lottery, Source, n, Latest.cRD));
                     break;
                 }
-                if (A(RunSecondary, out n))
+                if (TryFetch(RunSecondary, out n))
                 {
-                    Log.Debug(m => m(ApiStrings.bmd(), Li, Lh, n, LE.cRD));
+                    Log.Debug(m => m(ApiStrings.bmd(), Lottery, Source, n, Latest.cRD));
                     break;
                 }
             }
@@ -122,46 +122,46 @@ internal class MultiSourceFetcher : BackgroundServiceBase
 
     private void FetchLatest()
     {
-        A(Clock.A(), DownloadLatest, ParseLatest);
+        Fetch(Clock.A(), DownloadLatest, ParseLatest);
     }
 
     private string RequestLatest()
     {
-        // Relative to base.c(). All three requests time out after 5 s.
-        var request = Utilities.HttpRequestFactory.A(base.c() + ApiStrings.Bsc(), null);
+        // Relative to base.GetBaseAddress(). All three requests time out after 5 s.
+        var request = Utilities.HttpRequestFactory.A(base.GetBaseAddress() + ApiStrings.Bsc(), null);
         request.Accept = ApiStrings.ed();
         request.Headers.Add(ApiStrings.eE(), ApiStrings.ee());
         request.Headers.Add(ApiStrings.eF(), ApiStrings.ef());
         request.Headers.Add(ApiStrings.eG(), ApiStrings.Bx());
         request.Timeout = 5000;
-        return A(request);
+        return ReadResponse(request);
     }
 
     private void FetchPrimaryHistory(DateTime l)
     {
-        A(l, DownloadPrimaryHistory, ParsePrimaryHistory);
+        Fetch(l, DownloadPrimaryHistory, ParsePrimaryHistory);
     }
 
     private string RequestPrimaryHistory(DateTime l)
     {
         // The date is put into the path between two fixed parts.
-        var request = Utilities.HttpRequestFactory.A(base.c() + ApiStrings.BqC() + l.ToString(ApiStrings.Fj()) + ApiStrings.BsD(), null);
+        var request = Utilities.HttpRequestFactory.A(base.GetBaseAddress() + ApiStrings.BqC() + l.ToString(ApiStrings.Fj()) + ApiStrings.BsD(), null);
         request.Accept = ApiStrings.ed();
         request.Headers.Add(ApiStrings.eE(), ApiStrings.ee());
         request.Headers.Add(ApiStrings.eF(), ApiStrings.ef());
         request.Headers.Add(ApiStrings.eG(), ApiStrings.Bx());
         request.Timeout = 5000;
-        return A(request);
+        return ReadResponse(request);
     }
 
     private void FetchSecondaryHistory(DateTime l)
     {
-        A(l, DownloadSecondaryHistory, ParseSecondaryHistory);
+        Fetch(l, DownloadSecondaryHistory, ParseSecondaryHistory);
     }
 
     private string RequestSecondaryHistory(DateTime l)
     {
-        // An absolute URL, so it does not use base.c(). Host is set explicitly below.
+        // An absolute URL, so it does not use base.GetBaseAddress(). Host is set explicitly below.
         var request = Utilities.HttpRequestFactory.A(ApiStrings.Bsd() + l.ToString(ApiStrings.Fj()), null);
         request.Accept = ApiStrings.Fy();
         request.Headers.Add(ApiStrings.eE(), ApiStrings.FZ());
@@ -169,7 +169,7 @@ internal class MultiSourceFetcher : BackgroundServiceBase
         request.Headers.Add(ApiStrings.eG(), ApiStrings.Bx());
         request.Host = ApiStrings.BrS();
         request.Timeout = 5000;
-        return A(request);
+        return ReadResponse(request);
     }
 
     private void RunLatest()
@@ -179,7 +179,7 @@ internal class MultiSourceFetcher : BackgroundServiceBase
 
     private void RunPrimary()
     {
-        A(Clock.A());
+        LoadDay(Clock.A());
     }
 
     private void RunSecondary()
@@ -197,18 +197,18 @@ internal class MultiSourceFetcher : BackgroundServiceBase
         var data = JsonConvert.DeserializeObject<StatusResponse>(l);
 
         // With nothing stored, the maximum is 0, so any positive issue number passes that test.
-        var maxIssueNo = base.a().Any() ? base.a().Max(r => r.cRD) : 0;
+        var maxIssueNo = base.GetEntries().Any() ? base.GetEntries().Max(r => r.cRD) : 0;
         // Returns null when the payload is missing, the draw is not yet due, or the issue is not
         // newer than the highest stored one.
         if (data?.Lu?.Lv == null || data.Lu.Lv.Ls > Clock.A() ||
-            data.Lu.Lv.LS <= maxIssueNo || base.a().Any(r => r.cRD == data.Lu.Lv.LS))
+            data.Lu.Lv.LS <= maxIssueNo || base.GetEntries().Any(r => r.cRD == data.Lu.Lv.LS))
         {
             return null;
         }
 
         var entry = data.Lu.Lv;
         var txArr = entry.a();
-        return new QuoteEntry(B())
+        return new QuoteEntry(GetSender())
         {
             cRc = entry.Ls.AddSeconds(-3),
             cRD = entry.LS,
@@ -222,8 +222,8 @@ internal class MultiSourceFetcher : BackgroundServiceBase
             cRH = txArr[7],
             cRh = txArr[8],
             cRI = txArr[9],
-            cRO = KeyResolver.C(B()),
-            cRo = KeyResolver.c(B())
+            cRO = KeyResolver.C(GetSender()),
+            cRo = KeyResolver.c(GetSender())
         };
     }
 
@@ -246,14 +246,14 @@ internal class MultiSourceFetcher : BackgroundServiceBase
         foreach (var model in data.LQ.LR.Where(e =>
                      e.Ls <= Clock.A()))
         {
-            if (records.Any(item => model.LS == item.cRD) || base.a().Any(item => model.LS == item.cRD) ||
+            if (records.Any(item => model.LS == item.cRD) || base.GetEntries().Any(item => model.LS == item.cRD) ||
                 model.Ls > Clock.A())
             {
                 continue;
             }
 
             var txArr = model.a();
-            records.Add(new QuoteEntry(B())
+            records.Add(new QuoteEntry(GetSender())
             {
                 cRc = model.Ls.AddSeconds(-3),
                 cRD = model.LS,
@@ -267,8 +267,8 @@ internal class MultiSourceFetcher : BackgroundServiceBase
                 cRH = txArr[7],
                 cRh = txArr[8],
                 cRI = txArr[9],
-                cRO = KeyResolver.C(B()),
-                cRo = KeyResolver.c(B())
+                cRO = KeyResolver.C(GetSender()),
+                cRo = KeyResolver.c(GetSender())
             });
         }
 
@@ -302,12 +302,12 @@ internal class MultiSourceFetcher : BackgroundServiceBase
             // A non-numeric or zero id is logged with the raw XML and skipped, not thrown.
             if (!long.TryParse(item.FirstChild.InnerText, out var Code) || Code == 0)
             {
-                Log.Error(m => m(ApiStrings.bmK(), Li, Lh, item.InnerXml));
+                Log.Error(m => m(ApiStrings.bmK(), Lottery, Source, item.InnerXml));
                 continue;
             }
             // Stops at the first stored id. Unlike PageRecordFetcher, this batch itself is not
             // checked for repeats.
-            if (base.a().Any(r => Code == r.cRD))
+            if (base.GetEntries().Any(r => Code == r.cRD))
             {
                 break;
             }
@@ -317,7 +317,7 @@ internal class MultiSourceFetcher : BackgroundServiceBase
             {
                 continue;
             }
-            List.Add(new QuoteEntry(B())
+            List.Add(new QuoteEntry(GetSender())
             {
                 cRc = EndTime,
                 cRD = Code,
@@ -331,8 +331,8 @@ internal class MultiSourceFetcher : BackgroundServiceBase
                 cRH = Convert.ToInt32(item.ChildNodes[2].ChildNodes[7].InnerText),
                 cRh = Convert.ToInt32(item.ChildNodes[2].ChildNodes[8].InnerText),
                 cRI = Convert.ToInt32(item.ChildNodes[2].ChildNodes[9].InnerText),
-                cRO = KeyResolver.C(B()),
-                cRo = KeyResolver.c(B())
+                cRO = KeyResolver.C(GetSender()),
+                cRo = KeyResolver.c(GetSender())
             });
         }
 

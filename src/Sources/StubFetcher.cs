@@ -36,19 +36,19 @@ internal class StubFetcher : BackgroundServiceBase
     private StubFetcher()
     {
         // Each time is 25 to 30 s later than PageRecordFetcher's.
-        Le = new TimeSpan(8, 0, 30);
-        LF = new TimeSpan(8, 1, 45);
-        Lf = new TimeSpan(4, 0, 30);
-        Lh = ApiStrings.agY();
-        A(ApiStrings.FE());
-        Lg = 960;
+        DayStart = new TimeSpan(8, 0, 30);
+        FirstDraw = new TimeSpan(8, 1, 45);
+        LastDraw = new TimeSpan(4, 0, 30);
+        Source = ApiStrings.agY();
+        SetLottery(ApiStrings.FE());
+        DrawsPerDay = 960;
     }
 
-    protected override void A(DateTime l)
+    protected override void LoadDay(DateTime l)
     {
     }
 
-    protected override void A()
+    protected override void Poll()
     {
     }
 }
