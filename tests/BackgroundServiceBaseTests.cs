@@ -32,7 +32,7 @@ public class BackgroundServiceBaseTests
                 FailNextHistory = false;
                 throw new InvalidOperationException();
             }
-            Fetch(date, d => "", s => new List<QuoteEntry> { new(this) { cRD = 2 }, new(this) { cRD = 1 } });
+            Fetch(date, d => "", s => new List<QuoteEntry> { new(this) { Issue = 2 }, new(this) { Issue = 1 } });
         }
 
         protected override void Poll()
@@ -84,7 +84,7 @@ public class BackgroundServiceBaseTests
         }
 
         Assert.Equal(new[] { Day.AddHours(22), Day.AddHours(23), Day.AddDays(1).AddHours(1) }, service.Histories);
-        Assert.Equal(new long[] { 1, 2 }, service.GetEntries().Select(e => e.cRD));
-        Assert.Equal(2, service.Latest.cRD);
+        Assert.Equal(new long[] { 1, 2 }, service.GetEntries().Select(e => e.Issue));
+        Assert.Equal(2, service.Latest.Issue);
     }
 }

@@ -29,7 +29,7 @@ public class DrawServiceTests
             (MarketSyncService.Instance(), Lottery.YGFT)
         };
         bool Done((BackgroundServiceBase Service, Lottery Lottery) job) =>
-            job.Service.Latest?.cRc > start && DrawSite.Stored(job.Service).SequenceEqual(DrawSite.Published(job.Lottery, Today));
+            job.Service.Latest?.Time > start && DrawSite.Stored(job.Service).SequenceEqual(DrawSite.Published(job.Lottery, Today));
 
         using (var form = new MainForm())
         {
@@ -47,7 +47,7 @@ public class DrawServiceTests
         Assert.All(jobs, job =>
         {
             Assert.Equal(DrawSite.Published(job.Lottery, Today), DrawSite.Stored(job.Service));
-            Assert.True(job.Service.Latest.cRc > start, job.Service.GetType().Name + " added no new draw");
+            Assert.True(job.Service.Latest.Time > start, job.Service.GetType().Name + " added no new draw");
         });
         Assert.Empty(IdleFetcher.Instance.GetEntries());
         Assert.Empty(StubFetcher.Instance.GetEntries());

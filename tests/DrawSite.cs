@@ -42,8 +42,8 @@ internal static class DrawSite
 
     public static List<string> Stored(BackgroundServiceBase service)
     {
-        return service.GetEntries().Select(e => $"{e.cRD} {e.cRc:yyyy-MM-dd HH:mm:ss} " + string.Join(",",
-            new[] { e.cRd, e.cRE, e.cRe, e.cRF, e.cRf, e.cRG, e.cRg, e.cRH, e.cRh, e.cRI }.Where(n => n != 0))).ToList();
+        return service.GetEntries().Select(e => $"{e.Issue} {e.Time:yyyy-MM-dd HH:mm:ss} " + string.Join(",",
+            new[] { e.Number1, e.Number2, e.Number3, e.Number4, e.Number5, e.Number6, e.Number7, e.Number8, e.Number9, e.Number10 }.Where(n => n != 0))).ToList();
     }
 
     /// <summary>What the site has published of the draw day by now, by issue.</summary>

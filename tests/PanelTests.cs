@@ -11,7 +11,7 @@ public class PanelTests
     {
         var panel = new StatusBarPanel();
 
-        panel.UpdateCaptions(new QuoteEntry(null) { cRd = 1, cRE = 2, cRe = 3, cRF = 4, cRf = 5, cRG = 6, cRg = 7, cRH = 8, cRh = 9, cRI = 10 });
+        panel.UpdateCaptions(new QuoteEntry(null) { Number1 = 1, Number2 = 2, Number3 = 3, Number4 = 4, Number5 = 5, Number6 = 6, Number7 = 7, Number8 = 8, Number9 = 9, Number10 = 10 });
 
         var captions = panel.Controls.OfType<PictureEdit>().OrderBy(p => p.Left).Select(p => p.Properties.Caption.Text);
         Assert.Equal(new[] { "1", "2", "3", "4", "5", "6", "7", "8" }, captions);
@@ -25,7 +25,7 @@ public class PanelTests
 
         for (var number = 0; number <= 7; number++)
         {
-            panel.UpdateImages(new QuoteEntry(null) { cRd = number, cRE = number, cRe = number });
+            panel.UpdateImages(new QuoteEntry(null) { Number1 = number, Number2 = number, Number3 = number });
 
             Assert.All(panel.Controls.OfType<PictureEdit>(), p => Assert.Same(expected[number], p.Image));
         }

@@ -61,8 +61,8 @@ internal class MainForm : Form
                     indicators.UpdateImages(service.Latest);
                 }
                 lines.AddRange(service.GetEntries().AsEnumerable().Reverse().Select(d =>
-                    $"{d.cRD}  {d.cRc:yyyy-MM-dd HH:mm:ss}  " + string.Join(",",
-                        new[] { d.cRd, d.cRE, d.cRe, d.cRF, d.cRf, d.cRG, d.cRg, d.cRH, d.cRh, d.cRI }.Where(n => n != 0))));
+                    $"{d.Issue}  {d.Time:yyyy-MM-dd HH:mm:ss}  " + string.Join(",",
+                        new[] { d.Number1, d.Number2, d.Number3, d.Number4, d.Number5, d.Number6, d.Number7, d.Number8, d.Number9, d.Number10 }.Where(n => n != 0))));
                 break;
             case GatewayHandler gateway:
                 lines.AddRange((gateway.Config?.Data?.ListSettings ?? new()).Select(p =>

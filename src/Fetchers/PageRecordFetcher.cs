@@ -60,7 +60,7 @@ internal class PageRecordFetcher : BackgroundServiceBase
                 Log.Debug(m => m(ApiStrings.bmD(), Lottery, Source, attempt));
                 if (TryFetch(FetchNow, out var count))
                 {
-                    Log.Debug(m => m(ApiStrings.bmn(), Lottery, Source, count, Latest.cRD));
+                    Log.Debug(m => m(ApiStrings.bmn(), Lottery, Source, count, Latest.Issue));
                     break;
                 }
             }
@@ -131,7 +131,7 @@ internal class PageRecordFetcher : BackgroundServiceBase
             var id = Convert.ToInt64(nodes[i].InnerText);
             // Stops at the first id already in this batch or already stored. Later nodes are never
             // read.
-            if (records.Any(r => id == r.cRD) || base.GetEntries().Any(r => id == r.cRD))
+            if (records.Any(r => id == r.Issue) || base.GetEntries().Any(r => id == r.Issue))
             {
                 break;
             }
@@ -146,20 +146,20 @@ internal class PageRecordFetcher : BackgroundServiceBase
 
             records.Add(new QuoteEntry(GetSender())
             {
-                cRc = time,
-                cRD = id,
-                cRd = Convert.ToInt32(nodes[i + 2].ChildNodes[0].InnerText),
-                cRE = Convert.ToInt32(nodes[i + 2].ChildNodes[1].InnerText),
-                cRe = Convert.ToInt32(nodes[i + 2].ChildNodes[2].InnerText),
-                cRF = Convert.ToInt32(nodes[i + 2].ChildNodes[3].InnerText),
-                cRf = Convert.ToInt32(nodes[i + 2].ChildNodes[4].InnerText),
-                cRG = Convert.ToInt32(nodes[i + 2].ChildNodes[5].InnerText),
-                cRg = Convert.ToInt32(nodes[i + 2].ChildNodes[6].InnerText),
-                cRH = Convert.ToInt32(nodes[i + 2].ChildNodes[7].InnerText),
-                cRh = Convert.ToInt32(nodes[i + 2].ChildNodes[8].InnerText),
-                cRI = Convert.ToInt32(nodes[i + 2].ChildNodes[9].InnerText),
-                cRO = KeyResolver.C(GetSender()),
-                cRo = KeyResolver.c(GetSender())
+                Time = time,
+                Issue = id,
+                Number1 = Convert.ToInt32(nodes[i + 2].ChildNodes[0].InnerText),
+                Number2 = Convert.ToInt32(nodes[i + 2].ChildNodes[1].InnerText),
+                Number3 = Convert.ToInt32(nodes[i + 2].ChildNodes[2].InnerText),
+                Number4 = Convert.ToInt32(nodes[i + 2].ChildNodes[3].InnerText),
+                Number5 = Convert.ToInt32(nodes[i + 2].ChildNodes[4].InnerText),
+                Number6 = Convert.ToInt32(nodes[i + 2].ChildNodes[5].InnerText),
+                Number7 = Convert.ToInt32(nodes[i + 2].ChildNodes[6].InnerText),
+                Number8 = Convert.ToInt32(nodes[i + 2].ChildNodes[7].InnerText),
+                Number9 = Convert.ToInt32(nodes[i + 2].ChildNodes[8].InnerText),
+                Number10 = Convert.ToInt32(nodes[i + 2].ChildNodes[9].InnerText),
+                Lottery = KeyResolver.C(GetSender()),
+                Source = KeyResolver.c(GetSender())
             });
         }
 

@@ -39,19 +39,19 @@ namespace GwinProviders
 		}
 		/// <summary>
 		/// Throws InvalidCastException unless j is a QuoteEntry. The four picMain captions take
-		/// cRd to cRF, then picBk4 to picBk1 take cRf to cRH, which fills the icons left to right
+		/// Number1 to Number4, then picBk4 to picBk1 take Number5 to Number8, which fills the icons left to right
 		/// (x = 12 to 418).
 		/// </summary>
 		public override void UpdateCaptions(StatusMessage j)
 		{
-			picMain1.Properties.Caption.Text = ((Services.QuoteEntry)j).cRd.ToString();
-			picMain2.Properties.Caption.Text = ((Services.QuoteEntry)j).cRE.ToString();
-			picMain3.Properties.Caption.Text = ((Services.QuoteEntry)j).cRe.ToString();
-			picMain4.Properties.Caption.Text = ((Services.QuoteEntry)j).cRF.ToString();
-			picBk4.Properties.Caption.Text = ((Services.QuoteEntry)j).cRf.ToString();
-			picBk3.Properties.Caption.Text = ((Services.QuoteEntry)j).cRG.ToString();
-			picBk2.Properties.Caption.Text = ((Services.QuoteEntry)j).cRg.ToString();
-			picBk1.Properties.Caption.Text = ((Services.QuoteEntry)j).cRH.ToString();
+			picMain1.Properties.Caption.Text = ((Services.QuoteEntry)j).Number1.ToString();
+			picMain2.Properties.Caption.Text = ((Services.QuoteEntry)j).Number2.ToString();
+			picMain3.Properties.Caption.Text = ((Services.QuoteEntry)j).Number3.ToString();
+			picMain4.Properties.Caption.Text = ((Services.QuoteEntry)j).Number4.ToString();
+			picBk4.Properties.Caption.Text = ((Services.QuoteEntry)j).Number5.ToString();
+			picBk3.Properties.Caption.Text = ((Services.QuoteEntry)j).Number6.ToString();
+			picBk2.Properties.Caption.Text = ((Services.QuoteEntry)j).Number7.ToString();
+			picBk1.Properties.Caption.Text = ((Services.QuoteEntry)j).Number8.ToString();
 		}
 		protected override void Dispose(bool disposing)
 		{
@@ -267,9 +267,9 @@ namespace GwinProviders
 		/// </summary>
 		public override void UpdateImages(StatusMessage j)
 		{
-			picMain1.Image = GetIndicatorImage(((Services.QuoteEntry)j).cRd);
-			picH1.Image = GetIndicatorImage(((Services.QuoteEntry)j).cRE);
-			picH2.Image = GetIndicatorImage(((Services.QuoteEntry)j).cRe);
+			picMain1.Image = GetIndicatorImage(((Services.QuoteEntry)j).Number1);
+			picH1.Image = GetIndicatorImage(((Services.QuoteEntry)j).Number2);
+			picH2.Image = GetIndicatorImage(((Services.QuoteEntry)j).Number3);
 		}
 		Image GetIndicatorImage(int j)
 		{

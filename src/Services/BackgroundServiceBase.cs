@@ -182,7 +182,7 @@ internal abstract class BackgroundServiceBase
         lock (entries)
         {
             entries.AddRange(found);
-            entries.Sort((x, y) => x.cRD.CompareTo(y.cRD));
+            entries.Sort((x, y) => x.Issue.CompareTo(y.Issue));
             Latest = entries[entries.Count - 1];
         }
     }

@@ -63,7 +63,7 @@ namespace Sources
                     Log.Debug(m => m.Invoke(AppRuntime.ApiStrings.bMx(), this.Lottery, i));
                     if (this.TryFetch(new Action(this.PollLatest), out int num))
                     {
-                        Log.Debug(m => m.Invoke(AppRuntime.ApiStrings.bmN(), this.Lottery, num, this.Latest.cRD));
+                        Log.Debug(m => m.Invoke(AppRuntime.ApiStrings.bmN(), this.Lottery, num, this.Latest.Issue));
                         break;
                     }
                 }
@@ -125,25 +125,25 @@ namespace Sources
                 if (!(dateTime > Clock.A()))
                 {
                     long num = item.a();
-                    if (!l.Any(x => x.cRD == num) && !base.GetEntries().Any(x => x.cRD == num))
+                    if (!l.Any(x => x.Issue == num) && !base.GetEntries().Any(x => x.Issue == num))
                     {
                         List<int> list = item.A();
                         QuoteEntry item2 = new QuoteEntry(base.GetSender())
                         {
-                            cRc = dateTime,
-                            cRD = item.a(),
-                            cRd = list[0],
-                            cRE = list[1],
-                            cRe = list[2],
-                            cRF = list[3],
-                            cRf = list[4],
-                            cRG = list[5],
-                            cRg = list[6],
-                            cRH = list[7],
-                            cRh = list[8],
-                            cRI = list[9],
-                            cRO = KeyResolver.C(base.GetSender()),
-                            cRo = KeyResolver.c(base.GetSender())
+                            Time = dateTime,
+                            Issue = item.a(),
+                            Number1 = list[0],
+                            Number2 = list[1],
+                            Number3 = list[2],
+                            Number4 = list[3],
+                            Number5 = list[4],
+                            Number6 = list[5],
+                            Number7 = list[6],
+                            Number8 = list[7],
+                            Number9 = list[8],
+                            Number10 = list[9],
+                            Lottery = KeyResolver.C(base.GetSender()),
+                            Source = KeyResolver.c(base.GetSender())
                         };
                         l.Add(item2);
                     }
@@ -201,10 +201,10 @@ namespace Sources
                 {
                     PageItem ct = o.Nh.Ni.First();
                     long num3 = ct.a();
-                    long? num4 = base.Latest?.cRD;
+                    long? num4 = base.Latest?.Issue;
                     if (num3 > num4.GetValueOrDefault() & num4.HasValue)
                     {
-                        if (base.GetEntries().Any(x => x.cRD == num3))
+                        if (base.GetEntries().Any(x => x.Issue == num3))
                         {
                             return null;
                         }
@@ -221,20 +221,20 @@ namespace Sources
                         List<int> list = ct.A();
                         QuoteEntry item = new QuoteEntry(base.GetSender())
                         {
-                            cRc = dateTime,
-                            cRD = num3,
-                            cRd = list[0],
-                            cRE = list[1],
-                            cRe = list[2],
-                            cRF = list[3],
-                            cRf = list[4],
-                            cRG = list[5],
-                            cRg = list[6],
-                            cRH = list[7],
-                            cRh = list[8],
-                            cRI = list[9],
-                            cRO = KeyResolver.C(base.GetSender()),
-                            cRo = KeyResolver.c(base.GetSender())
+                            Time = dateTime,
+                            Issue = num3,
+                            Number1 = list[0],
+                            Number2 = list[1],
+                            Number3 = list[2],
+                            Number4 = list[3],
+                            Number5 = list[4],
+                            Number6 = list[5],
+                            Number7 = list[6],
+                            Number8 = list[7],
+                            Number9 = list[8],
+                            Number10 = list[9],
+                            Lottery = KeyResolver.C(base.GetSender()),
+                            Source = KeyResolver.c(base.GetSender())
                         };
                         return item;
                     }

@@ -97,17 +97,17 @@ internal class MultiSourceFetcher : BackgroundServiceBase
 
                 if (TryFetch(RunLatest, out var n))
                 {
-                    Log.Debug(m => m(ApiStrings.bMZ(), Lottery, Source, n, Latest.cRD));
+                    Log.Debug(m => m(ApiStrings.bMZ(), Lottery, Source, n, Latest.Issue));
                     break;
                 }
                 if (TryFetch(RunPrimary, out n))
                 {
-                    Log.Debug(m => m(ApiStrings.bml(), Lottery, Source, n, Latest.cRD));
+                    Log.Debug(m => m(ApiStrings.bml(), Lottery, Source, n, Latest.Issue));
                     break;
                 }
                 if (TryFetch(RunSecondary, out n))
                 {
-                    Log.Debug(m => m(ApiStrings.bmd(), Lottery, Source, n, Latest.cRD));
+                    Log.Debug(m => m(ApiStrings.bmd(), Lottery, Source, n, Latest.Issue));
                     break;
                 }
             }
@@ -197,11 +197,11 @@ internal class MultiSourceFetcher : BackgroundServiceBase
         var data = JsonConvert.DeserializeObject<StatusResponse>(l);
 
         // With nothing stored, the maximum is 0, so any positive issue number passes that test.
-        var maxIssueNo = base.GetEntries().Any() ? base.GetEntries().Max(r => r.cRD) : 0;
+        var maxIssueNo = base.GetEntries().Any() ? base.GetEntries().Max(r => r.Issue) : 0;
         // Returns null when the payload is missing, the draw is not yet due, or the issue is not
         // newer than the highest stored one.
         if (data?.Lu?.Lv == null || data.Lu.Lv.Ls > Clock.A() ||
-            data.Lu.Lv.LS <= maxIssueNo || base.GetEntries().Any(r => r.cRD == data.Lu.Lv.LS))
+            data.Lu.Lv.LS <= maxIssueNo || base.GetEntries().Any(r => r.Issue == data.Lu.Lv.LS))
         {
             return null;
         }
@@ -210,20 +210,20 @@ internal class MultiSourceFetcher : BackgroundServiceBase
         var txArr = entry.a();
         return new QuoteEntry(GetSender())
         {
-            cRc = entry.Ls.AddSeconds(-3),
-            cRD = entry.LS,
-            cRd = txArr[0],
-            cRE = txArr[1],
-            cRe = txArr[2],
-            cRF = txArr[3],
-            cRf = txArr[4],
-            cRG = txArr[5],
-            cRg = txArr[6],
-            cRH = txArr[7],
-            cRh = txArr[8],
-            cRI = txArr[9],
-            cRO = KeyResolver.C(GetSender()),
-            cRo = KeyResolver.c(GetSender())
+            Time = entry.Ls.AddSeconds(-3),
+            Issue = entry.LS,
+            Number1 = txArr[0],
+            Number2 = txArr[1],
+            Number3 = txArr[2],
+            Number4 = txArr[3],
+            Number5 = txArr[4],
+            Number6 = txArr[5],
+            Number7 = txArr[6],
+            Number8 = txArr[7],
+            Number9 = txArr[8],
+            Number10 = txArr[9],
+            Lottery = KeyResolver.C(GetSender()),
+            Source = KeyResolver.c(GetSender())
         };
     }
 
@@ -246,7 +246,7 @@ internal class MultiSourceFetcher : BackgroundServiceBase
         foreach (var model in data.LQ.LR.Where(e =>
                      e.Ls <= Clock.A()))
         {
-            if (records.Any(item => model.LS == item.cRD) || base.GetEntries().Any(item => model.LS == item.cRD) ||
+            if (records.Any(item => model.LS == item.Issue) || base.GetEntries().Any(item => model.LS == item.Issue) ||
                 model.Ls > Clock.A())
             {
                 continue;
@@ -255,20 +255,20 @@ internal class MultiSourceFetcher : BackgroundServiceBase
             var txArr = model.a();
             records.Add(new QuoteEntry(GetSender())
             {
-                cRc = model.Ls.AddSeconds(-3),
-                cRD = model.LS,
-                cRd = txArr[0],
-                cRE = txArr[1],
-                cRe = txArr[2],
-                cRF = txArr[3],
-                cRf = txArr[4],
-                cRG = txArr[5],
-                cRg = txArr[6],
-                cRH = txArr[7],
-                cRh = txArr[8],
-                cRI = txArr[9],
-                cRO = KeyResolver.C(GetSender()),
-                cRo = KeyResolver.c(GetSender())
+                Time = model.Ls.AddSeconds(-3),
+                Issue = model.LS,
+                Number1 = txArr[0],
+                Number2 = txArr[1],
+                Number3 = txArr[2],
+                Number4 = txArr[3],
+                Number5 = txArr[4],
+                Number6 = txArr[5],
+                Number7 = txArr[6],
+                Number8 = txArr[7],
+                Number9 = txArr[8],
+                Number10 = txArr[9],
+                Lottery = KeyResolver.C(GetSender()),
+                Source = KeyResolver.c(GetSender())
             });
         }
 
@@ -307,7 +307,7 @@ internal class MultiSourceFetcher : BackgroundServiceBase
             }
             // Stops at the first stored id. Unlike PageRecordFetcher, this batch itself is not
             // checked for repeats.
-            if (base.GetEntries().Any(r => Code == r.cRD))
+            if (base.GetEntries().Any(r => Code == r.Issue))
             {
                 break;
             }
@@ -319,20 +319,20 @@ internal class MultiSourceFetcher : BackgroundServiceBase
             }
             List.Add(new QuoteEntry(GetSender())
             {
-                cRc = EndTime,
-                cRD = Code,
-                cRd = Convert.ToInt32(item.ChildNodes[2].ChildNodes[0].InnerText),
-                cRE = Convert.ToInt32(item.ChildNodes[2].ChildNodes[1].InnerText),
-                cRe = Convert.ToInt32(item.ChildNodes[2].ChildNodes[2].InnerText),
-                cRF = Convert.ToInt32(item.ChildNodes[2].ChildNodes[3].InnerText),
-                cRf = Convert.ToInt32(item.ChildNodes[2].ChildNodes[4].InnerText),
-                cRG = Convert.ToInt32(item.ChildNodes[2].ChildNodes[5].InnerText),
-                cRg = Convert.ToInt32(item.ChildNodes[2].ChildNodes[6].InnerText),
-                cRH = Convert.ToInt32(item.ChildNodes[2].ChildNodes[7].InnerText),
-                cRh = Convert.ToInt32(item.ChildNodes[2].ChildNodes[8].InnerText),
-                cRI = Convert.ToInt32(item.ChildNodes[2].ChildNodes[9].InnerText),
-                cRO = KeyResolver.C(GetSender()),
-                cRo = KeyResolver.c(GetSender())
+                Time = EndTime,
+                Issue = Code,
+                Number1 = Convert.ToInt32(item.ChildNodes[2].ChildNodes[0].InnerText),
+                Number2 = Convert.ToInt32(item.ChildNodes[2].ChildNodes[1].InnerText),
+                Number3 = Convert.ToInt32(item.ChildNodes[2].ChildNodes[2].InnerText),
+                Number4 = Convert.ToInt32(item.ChildNodes[2].ChildNodes[3].InnerText),
+                Number5 = Convert.ToInt32(item.ChildNodes[2].ChildNodes[4].InnerText),
+                Number6 = Convert.ToInt32(item.ChildNodes[2].ChildNodes[5].InnerText),
+                Number7 = Convert.ToInt32(item.ChildNodes[2].ChildNodes[6].InnerText),
+                Number8 = Convert.ToInt32(item.ChildNodes[2].ChildNodes[7].InnerText),
+                Number9 = Convert.ToInt32(item.ChildNodes[2].ChildNodes[8].InnerText),
+                Number10 = Convert.ToInt32(item.ChildNodes[2].ChildNodes[9].InnerText),
+                Lottery = KeyResolver.C(GetSender()),
+                Source = KeyResolver.c(GetSender())
             });
         }
 
