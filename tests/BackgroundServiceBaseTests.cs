@@ -72,15 +72,15 @@ public class BackgroundServiceBaseTests
         var service = new CountingService(TimeSpan.Zero, new TimeSpan(0, 0, 30), new TimeSpan(23, 59, 0), 0) { FailNextHistory = true };
         // Rounds come every 5 s: the second at 23:00, the third at 01:00 on the next day.
         var elapsed = Stopwatch.StartNew();
-        var saved = Clock.Now;
-        Clock.Now = () => elapsed.ElapsedMilliseconds < 7500 ? Day.AddHours(23) : Day.AddDays(1).AddHours(1);
+        var saved = Clock.TimeSource;
+        Clock.TimeSource = () => elapsed.ElapsedMilliseconds < 7500 ? Day.AddHours(23) : Day.AddDays(1).AddHours(1);
         try
         {
             service.Run(Day.AddHours(22), 10500);
         }
         finally
         {
-            Clock.Now = saved;
+            Clock.TimeSource = saved;
         }
 
         Assert.Equal(new[] { Day.AddHours(22), Day.AddHours(23), Day.AddDays(1).AddHours(1) }, service.Histories);

@@ -21,7 +21,7 @@ internal static class DrawSite
 
     private static readonly Lazy<Server> Site = new(() =>
     {
-        var server = new Server(Address, () => Clock.A());
+        var server = new Server(Address, () => Clock.Now());
         server.Start();
         return server;
     });
@@ -31,7 +31,7 @@ internal static class DrawSite
     {
         _ = Site.Value;
         var elapsed = Stopwatch.StartNew();
-        Clock.Now = () => start + elapsed.Elapsed;
+        Clock.TimeSource = () => start + elapsed.Elapsed;
     }
 
     public static void LoadHistory(BackgroundServiceBase service, DateTime date)
@@ -49,7 +49,7 @@ internal static class DrawSite
     /// <summary>What the site has published of the draw day by now, by issue.</summary>
     public static List<string> Published(Lottery lottery, DateTime day)
     {
-        return lottery.Published(day, Clock.A()).OrderBy(d => d.Issue)
+        return lottery.Published(day, Clock.Now()).OrderBy(d => d.Issue)
             .Select(d => $"{d.Issue} {d.Time:yyyy-MM-dd HH:mm:ss} {string.Join(",", d.Numbers)}").ToList();
     }
 }

@@ -27,22 +27,22 @@ internal class PageItem
     public string Day;
     public string Numbers;
 
-    public long a()
+    public long GetIssue()
     {
         return Convert.ToInt64(Issue);
     }
 
-    public DateTime b()
+    public DateTime GetTime()
     {
         return Convert.ToDateTime(Time);
     }
 
-    public string B()
+    public string GetDay()
     {
         return Day;
     }
 
-    public List<int> A()
+    public List<int> GetNumbers()
     {
         return Numbers.Split(',').Select(int.Parse).ToList();
     }

@@ -35,8 +35,8 @@ internal class MainForm : Form
                 : type.GetMethods(BindingFlags.Public | BindingFlags.Static)
                     .Single(m => m.GetCustomAttribute<DescriptionAttribute>()?.Description == "gc").Invoke(null, null);
             (part as BackgroundServiceBase)?.Start();
-            parts[KeyResolver.f(part)] = part;
-            keys.Items.Add(KeyResolver.f(part));
+            parts[KeyResolver.GetKey(part)] = part;
+            keys.Items.Add(KeyResolver.GetKey(part));
         }
         keys.SelectedIndex = 0;
 

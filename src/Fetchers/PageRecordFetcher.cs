@@ -46,7 +46,7 @@ internal class PageRecordFetcher : BackgroundServiceBase
 
     private void RunJob(CancellationToken l)
     {
-        RunSchedule(l, Clock.A());
+        RunSchedule(l, Clock.Now());
     }
 
     protected override void Poll()
@@ -80,7 +80,7 @@ internal class PageRecordFetcher : BackgroundServiceBase
 
     private string RequestPage(DateTime l)
     {
-        var request = Utilities.HttpRequestFactory.A(ApiStrings.Bsb() + l.ToString(ApiStrings.Fj()), null);
+        var request = Utilities.HttpRequestFactory.Create(ApiStrings.Bsb() + l.ToString(ApiStrings.Fj()), null);
         request.Accept = ApiStrings.HP();
         request.Headers.Add(ApiStrings.eE(), ApiStrings.FZ());
         request.Headers.Add(ApiStrings.eF(), ApiStrings.Fn());
@@ -108,7 +108,7 @@ internal class PageRecordFetcher : BackgroundServiceBase
 
     private void FetchNow()
     {
-        LoadDay(Clock.A());
+        LoadDay(Clock.Now());
     }
 
     private string DownloadPage(DateTime l)
@@ -139,7 +139,7 @@ internal class PageRecordFetcher : BackgroundServiceBase
             var time = Convert.ToDateTime(nodes[i + 1].InnerText);
             // A draw not yet due is skipped, not treated as the end, so older draws after it are
             // still read.
-            if (time > Clock.A())
+            if (time > Clock.Now())
             {
                 continue;
             }
@@ -158,8 +158,8 @@ internal class PageRecordFetcher : BackgroundServiceBase
                 Number8 = Convert.ToInt32(nodes[i + 2].ChildNodes[7].InnerText),
                 Number9 = Convert.ToInt32(nodes[i + 2].ChildNodes[8].InnerText),
                 Number10 = Convert.ToInt32(nodes[i + 2].ChildNodes[9].InnerText),
-                Lottery = KeyResolver.C(GetSender()),
-                Source = KeyResolver.c(GetSender())
+                Lottery = KeyResolver.GetLottery(GetSender()),
+                Source = KeyResolver.GetSource(GetSender())
             });
         }
 

@@ -36,7 +36,7 @@ internal class StatusEntry
 
     public string Numbers;
 
-    public int[] a()
+    public int[] GetNumbers()
     {
         return Numbers.Split(',').Select(int.Parse).ToArray();
     }

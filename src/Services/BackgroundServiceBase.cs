@@ -132,7 +132,7 @@ internal abstract class BackgroundServiceBase
                 Log.Error(m => m(ApiStrings.BdS(), e));
             }
             token.WaitHandle.WaitOne(5000);
-            now = Clock.A();
+            now = Clock.Now();
         }
     }
 

@@ -60,7 +60,7 @@ internal class MultiSourceFetcher : BackgroundServiceBase
 
     private void RunJob(CancellationToken l)
     {
-        RunSchedule(l, Clock.A());
+        RunSchedule(l, Clock.Now());
     }
 
     /// <summary>
@@ -122,13 +122,13 @@ internal class MultiSourceFetcher : BackgroundServiceBase
 
     private void FetchLatest()
     {
-        Fetch(Clock.A(), DownloadLatest, ParseLatest);
+        Fetch(Clock.Now(), DownloadLatest, ParseLatest);
     }
 
     private string RequestLatest()
     {
         // Relative to base.GetBaseAddress(). All three requests time out after 5 s.
-        var request = Utilities.HttpRequestFactory.A(base.GetBaseAddress() + ApiStrings.Bsc(), null);
+        var request = Utilities.HttpRequestFactory.Create(base.GetBaseAddress() + ApiStrings.Bsc(), null);
         request.Accept = ApiStrings.ed();
         request.Headers.Add(ApiStrings.eE(), ApiStrings.ee());
         request.Headers.Add(ApiStrings.eF(), ApiStrings.ef());
@@ -145,7 +145,7 @@ internal class MultiSourceFetcher : BackgroundServiceBase
     private string RequestPrimaryHistory(DateTime l)
     {
         // The date is put into the path between two fixed parts.
-        var request = Utilities.HttpRequestFactory.A(base.GetBaseAddress() + ApiStrings.BqC() + l.ToString(ApiStrings.Fj()) + ApiStrings.BsD(), null);
+        var request = Utilities.HttpRequestFactory.Create(base.GetBaseAddress() + ApiStrings.BqC() + l.ToString(ApiStrings.Fj()) + ApiStrings.BsD(), null);
         request.Accept = ApiStrings.ed();
         request.Headers.Add(ApiStrings.eE(), ApiStrings.ee());
         request.Headers.Add(ApiStrings.eF(), ApiStrings.ef());
@@ -162,7 +162,7 @@ internal class MultiSourceFetcher : BackgroundServiceBase
     private string RequestSecondaryHistory(DateTime l)
     {
         // An absolute URL, so it does not use base.GetBaseAddress(). Host is set explicitly below.
-        var request = Utilities.HttpRequestFactory.A(ApiStrings.Bsd() + l.ToString(ApiStrings.Fj()), null);
+        var request = Utilities.HttpRequestFactory.Create(ApiStrings.Bsd() + l.ToString(ApiStrings.Fj()), null);
         request.Accept = ApiStrings.Fy();
         request.Headers.Add(ApiStrings.eE(), ApiStrings.FZ());
         request.Headers.Add(ApiStrings.eF(), ApiStrings.ef());
@@ -179,12 +179,12 @@ internal class MultiSourceFetcher : BackgroundServiceBase
 
     private void RunPrimary()
     {
-        LoadDay(Clock.A());
+        LoadDay(Clock.Now());
     }
 
     private void RunSecondary()
     {
-        FetchSecondaryHistory(Clock.A());
+        FetchSecondaryHistory(Clock.Now());
     }
 
     private string DownloadLatest(DateTime l)
@@ -200,14 +200,14 @@ internal class MultiSourceFetcher : BackgroundServiceBase
         var maxIssueNo = base.GetEntries().Any() ? base.GetEntries().Max(r => r.Issue) : 0;
         // Returns null when the payload is missing, the draw is not yet due, or the issue is not
         // newer than the highest stored one.
-        if (data?.Lu?.Lv == null || data.Lu.Lv.Ls > Clock.A() ||
+        if (data?.Lu?.Lv == null || data.Lu.Lv.Ls > Clock.Now() ||
             data.Lu.Lv.LS <= maxIssueNo || base.GetEntries().Any(r => r.Issue == data.Lu.Lv.LS))
         {
             return null;
         }
 
         var entry = data.Lu.Lv;
-        var txArr = entry.a();
+        var txArr = entry.GetNumbers();
         return new QuoteEntry(GetSender())
         {
             Time = entry.Ls.AddSeconds(-3),
@@ -222,8 +222,8 @@ internal class MultiSourceFetcher : BackgroundServiceBase
             Number8 = txArr[7],
             Number9 = txArr[8],
             Number10 = txArr[9],
-            Lottery = KeyResolver.C(GetSender()),
-            Source = KeyResolver.c(GetSender())
+            Lottery = KeyResolver.GetLottery(GetSender()),
+            Source = KeyResolver.GetSource(GetSender())
         };
     }
 
@@ -244,15 +244,15 @@ internal class MultiSourceFetcher : BackgroundServiceBase
         // Duplicates are skipped with continue, not break, so every entry is read whatever the
         // order.
         foreach (var model in data.LQ.LR.Where(e =>
-                     e.Ls <= Clock.A()))
+                     e.Ls <= Clock.Now()))
         {
             if (records.Any(item => model.LS == item.Issue) || base.GetEntries().Any(item => model.LS == item.Issue) ||
-                model.Ls > Clock.A())
+                model.Ls > Clock.Now())
             {
                 continue;
             }
 
-            var txArr = model.a();
+            var txArr = model.GetNumbers();
             records.Add(new QuoteEntry(GetSender())
             {
                 Time = model.Ls.AddSeconds(-3),
@@ -267,8 +267,8 @@ internal class MultiSourceFetcher : BackgroundServiceBase
                 Number8 = txArr[7],
                 Number9 = txArr[8],
                 Number10 = txArr[9],
-                Lottery = KeyResolver.C(GetSender()),
-                Source = KeyResolver.c(GetSender())
+                Lottery = KeyResolver.GetLottery(GetSender()),
+                Source = KeyResolver.GetSource(GetSender())
             });
         }
 
@@ -313,7 +313,7 @@ internal class MultiSourceFetcher : BackgroundServiceBase
             }
             var EndTime = Convert.ToDateTime(item.ChildNodes[1].InnerText);
             // A draw not yet due is skipped, and reading continues.
-            if (EndTime > Clock.A())
+            if (EndTime > Clock.Now())
             {
                 continue;
             }
@@ -331,8 +331,8 @@ internal class MultiSourceFetcher : BackgroundServiceBase
                 Number8 = Convert.ToInt32(item.ChildNodes[2].ChildNodes[7].InnerText),
                 Number9 = Convert.ToInt32(item.ChildNodes[2].ChildNodes[8].InnerText),
                 Number10 = Convert.ToInt32(item.ChildNodes[2].ChildNodes[9].InnerText),
-                Lottery = KeyResolver.C(GetSender()),
-                Source = KeyResolver.c(GetSender())
+                Lottery = KeyResolver.GetLottery(GetSender()),
+                Source = KeyResolver.GetSource(GetSender())
             });
         }
 

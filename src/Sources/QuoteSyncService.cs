@@ -42,7 +42,7 @@ namespace Sources
 
         void RunLoop(CancellationToken l)
         {
-            this.RunSchedule(l, Clock.A());
+            this.RunSchedule(l, Clock.Now());
         }
 
         protected override void LoadDay(DateTime l)
@@ -115,22 +115,22 @@ namespace Sources
         {
             foreach (PageItem item in m)
             {
-                DateTime dateTime = item.b();
-                if (item.B() == AppRuntime.ApiStrings.BtS())
+                DateTime dateTime = item.GetTime();
+                if (item.GetDay() == AppRuntime.ApiStrings.BtS())
                 {
                     dateTime = dateTime.AddDays(1.0);
                 }
 
-                if (!(dateTime > Clock.A()))
+                if (!(dateTime > Clock.Now()))
                 {
-                    long num = item.a();
+                    long num = item.GetIssue();
                     if (!l.Any(x => x.Issue == num) && !base.GetEntries().Any(x => x.Issue == num))
                     {
-                        List<int> list = item.A();
+                        List<int> list = item.GetNumbers();
                         QuoteEntry item2 = new QuoteEntry(base.GetSender())
                         {
                             Time = dateTime,
-                            Issue = item.a(),
+                            Issue = item.GetIssue(),
                             Number1 = list[0],
                             Number2 = list[1],
                             Number3 = list[2],
@@ -139,9 +139,9 @@ namespace Sources
                             Number6 = list[5],
                             Number7 = list[6],
                             Number8 = list[7],
-                            Lottery = KeyResolver.C(base.GetSender()),
-                            Source = KeyResolver.c(base.GetSender()),
-                            Key = KeyResolver.f(base.GetSender())
+                            Lottery = KeyResolver.GetLottery(base.GetSender()),
+                            Source = KeyResolver.GetSource(base.GetSender()),
+                            Key = KeyResolver.GetKey(base.GetSender())
                         };
                         l.Add(item2);
                     }
@@ -151,12 +151,12 @@ namespace Sources
 
         void FetchLatest()
         {
-            this.Fetch(Clock.A(), m => this.GetLatestJson(m), m => this.ParseLatest(m));
+            this.Fetch(Clock.Now(), m => this.GetLatestJson(m), m => this.ParseLatest(m));
         }
 
         string RequestLatestJson()
         {
-            HttpWebRequest httpWebRequest = HttpRequestFactory.A(AppRuntime.ApiStrings.Bts() + UnixTimeConverter.A(null).ToString(), null, 20000, null);
+            HttpWebRequest httpWebRequest = HttpRequestFactory.Create(AppRuntime.ApiStrings.Bts() + UnixTimeConverter.ToUnixMilliseconds(null).ToString(), null, 20000, null);
             httpWebRequest.Accept = AppRuntime.ApiStrings.Brx();
             httpWebRequest.Headers.Add(AppRuntime.ApiStrings.eE(), AppRuntime.ApiStrings.ee());
             httpWebRequest.Headers.Add(AppRuntime.ApiStrings.eF(), AppRuntime.ApiStrings.ef());
@@ -169,7 +169,7 @@ namespace Sources
 
         string RequestPage(DateTime l, int m)
         {
-            HttpWebRequest httpWebRequest = HttpRequestFactory.A(AppRuntime.ApiStrings.BrZ() + m + AppRuntime.ApiStrings.Brz() + PageSize + AppRuntime.ApiStrings.BtT() + l.ToString(AppRuntime.ApiStrings.Fj()), null, 20000, null);
+            HttpWebRequest httpWebRequest = HttpRequestFactory.Create(AppRuntime.ApiStrings.BrZ() + m + AppRuntime.ApiStrings.Brz() + PageSize + AppRuntime.ApiStrings.BtT() + l.ToString(AppRuntime.ApiStrings.Fj()), null, 20000, null);
             httpWebRequest.Accept = AppRuntime.ApiStrings.ed();
             httpWebRequest.Headers.Add(AppRuntime.ApiStrings.eE(), AppRuntime.ApiStrings.ee());
             httpWebRequest.Headers.Add(AppRuntime.ApiStrings.eF(), AppRuntime.ApiStrings.ef());
@@ -198,7 +198,7 @@ namespace Sources
                 if (num.GetValueOrDefault() > num2 & num.HasValue)
                 {
                     PageItem ct = o.Nh.Ni.First();
-                    long num3 = ct.a();
+                    long num3 = ct.GetIssue();
                     long? num4 = base.Latest?.Issue;
                     if (num3 > num4.GetValueOrDefault() & num4.HasValue)
                     {
@@ -206,17 +206,17 @@ namespace Sources
                         {
                             return null;
                         }
-                        DateTime dateTime = ct.b();
-                        if (ct.B() == AppRuntime.ApiStrings.BtS())
+                        DateTime dateTime = ct.GetTime();
+                        if (ct.GetDay() == AppRuntime.ApiStrings.BtS())
                         {
                             dateTime = dateTime.AddDays(1.0);
                         }
-                        if (dateTime > Clock.A())
+                        if (dateTime > Clock.Now())
                         {
                             return null;
                         }
 
-                        List<int> list = ct.A();
+                        List<int> list = ct.GetNumbers();
                         QuoteEntry item = new QuoteEntry(base.GetSender())
                         {
                             Time = dateTime,
@@ -229,9 +229,9 @@ namespace Sources
                             Number6 = list[5],
                             Number7 = list[6],
                             Number8 = list[7],
-                            Lottery = KeyResolver.C(base.GetSender()),
-                            Source = KeyResolver.c(base.GetSender()),
-                            Key = KeyResolver.f(base.GetSender())
+                            Lottery = KeyResolver.GetLottery(base.GetSender()),
+                            Source = KeyResolver.GetSource(base.GetSender()),
+                            Key = KeyResolver.GetKey(base.GetSender())
                         };
                         return item;
                     }

@@ -9,10 +9,10 @@ namespace Utilities;
 internal static class Clock
 {
     /// <summary>The local time; the tests set it to run the draw schedules at a fixed hour.</summary>
-    internal static Func<DateTime> Now = () => DateTime.Now;
+    internal static Func<DateTime> TimeSource = () => DateTime.Now;
 
-    public static DateTime A()
+    public static DateTime Now()
     {
-        return Now();
+        return TimeSource();
     }
 }

@@ -10,20 +10,20 @@ namespace App.KeyResolution;
 internal static class KeyResolver
 {
     /// <summary>The lottery: the part before the comma.</summary>
-    public static string C(object part)
+    public static string GetLottery(object part)
     {
-        return f(part).Split(',')[0];
+        return GetKey(part).Split(',')[0];
     }
 
     /// <summary>The source: the part after the comma.</summary>
-    public static string c(object part)
+    public static string GetSource(object part)
     {
-        var key = f(part);
+        var key = GetKey(part);
         return key.Substring(key.IndexOf(',') + 1);
     }
 
     /// <summary>The whole key.</summary>
-    public static string f(object part)
+    public static string GetKey(object part)
     {
         return part.GetType().GetCustomAttribute<DescriptionAttribute>().Description;
     }
