@@ -24,7 +24,7 @@ internal class SecondaryFetcher : Sources.MultiSourceFetcher
         get { return instance; }
     }
 
-    private SecondaryFetcher(string l) : base(l)
+    private SecondaryFetcher(string source) : base(source)
     {
     }
 }

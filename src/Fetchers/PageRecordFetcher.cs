@@ -44,9 +44,9 @@ internal class PageRecordFetcher : BackgroundServiceBase
         RegisterJob(RunJob);
     }
 
-    private void RunJob(CancellationToken l)
+    private void RunJob(CancellationToken token)
     {
-        RunSchedule(l, Clock.Now());
+        RunSchedule(token, Clock.Now());
     }
 
     protected override void Poll()
@@ -73,14 +73,14 @@ internal class PageRecordFetcher : BackgroundServiceBase
         }
     }
 
-    protected override void LoadDay(DateTime l)
+    protected override void LoadDay(DateTime date)
     {
-        Fetch(l, DownloadPage, ParseRecords);
+        Fetch(date, DownloadPage, ParseRecords);
     }
 
-    private string RequestPage(DateTime l)
+    private string RequestPage(DateTime date)
     {
-        var request = Utilities.HttpRequestFactory.Create(ApiStrings.Bsb() + l.ToString(ApiStrings.Fj()), null);
+        var request = Utilities.HttpRequestFactory.Create(ApiStrings.Bsb() + date.ToString(ApiStrings.Fj()), null);
         request.Accept = ApiStrings.HP();
         request.Headers.Add(ApiStrings.eE(), ApiStrings.FZ());
         request.Headers.Add(ApiStrings.eF(), ApiStrings.Fn());
@@ -111,18 +111,18 @@ internal class PageRecordFetcher : BackgroundServiceBase
         LoadDay(Clock.Now());
     }
 
-    private string DownloadPage(DateTime l)
+    private string DownloadPage(DateTime date)
     {
-        return RequestPage(l);
+        return RequestPage(date);
     }
 
-    private List<QuoteEntry> ParseRecords(string l)
+    private List<QuoteEntry> ParseRecords(string xml)
     {
         var records = new List<QuoteEntry>();
-        var x = new XmlDocument();
+        var document = new XmlDocument();
         // The fragment is wrapped in the two strings so that LoadXml gets a single document.
-        x.LoadXml(ApiStrings.BeU() + l + ApiStrings.Beu());
-        var nodes = x.DocumentElement.FirstChild.FirstChild
+        document.LoadXml(ApiStrings.BeU() + xml + ApiStrings.Beu());
+        var nodes = document.DocumentElement.FirstChild.FirstChild
             .FirstChild.ChildNodes;
         // Nodes come in groups of three: id, time, then a node with ten number children. A count
         // that is not a multiple of three makes nodes[i + 1] or nodes[i + 2] throw.

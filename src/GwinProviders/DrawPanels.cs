@@ -38,20 +38,20 @@ namespace GwinProviders
 			picMain2.Properties.Caption.Appearance.Options.UseBackColor = picMain1.Properties.Caption.Appearance.Options.UseBackColor = true;
 		}
 		/// <summary>
-		/// Throws InvalidCastException unless j is a QuoteEntry. The four picMain captions take
+		/// Throws InvalidCastException unless message is a QuoteEntry. The four picMain captions take
 		/// Number1 to Number4, then picBk4 to picBk1 take Number5 to Number8, which fills the icons left to right
 		/// (x = 12 to 418).
 		/// </summary>
-		public override void UpdateCaptions(StatusMessage j)
+		public override void UpdateCaptions(StatusMessage message)
 		{
-			picMain1.Properties.Caption.Text = ((Services.QuoteEntry)j).Number1.ToString();
-			picMain2.Properties.Caption.Text = ((Services.QuoteEntry)j).Number2.ToString();
-			picMain3.Properties.Caption.Text = ((Services.QuoteEntry)j).Number3.ToString();
-			picMain4.Properties.Caption.Text = ((Services.QuoteEntry)j).Number4.ToString();
-			picBk4.Properties.Caption.Text = ((Services.QuoteEntry)j).Number5.ToString();
-			picBk3.Properties.Caption.Text = ((Services.QuoteEntry)j).Number6.ToString();
-			picBk2.Properties.Caption.Text = ((Services.QuoteEntry)j).Number7.ToString();
-			picBk1.Properties.Caption.Text = ((Services.QuoteEntry)j).Number8.ToString();
+			picMain1.Properties.Caption.Text = ((Services.QuoteEntry)message).Number1.ToString();
+			picMain2.Properties.Caption.Text = ((Services.QuoteEntry)message).Number2.ToString();
+			picMain3.Properties.Caption.Text = ((Services.QuoteEntry)message).Number3.ToString();
+			picMain4.Properties.Caption.Text = ((Services.QuoteEntry)message).Number4.ToString();
+			picBk4.Properties.Caption.Text = ((Services.QuoteEntry)message).Number5.ToString();
+			picBk3.Properties.Caption.Text = ((Services.QuoteEntry)message).Number6.ToString();
+			picBk2.Properties.Caption.Text = ((Services.QuoteEntry)message).Number7.ToString();
+			picBk1.Properties.Caption.Text = ((Services.QuoteEntry)message).Number8.ToString();
 		}
 		protected override void Dispose(bool disposing)
 		{
@@ -265,15 +265,15 @@ namespace GwinProviders
 		/// <summary>
 		/// Reads the same three fields as the first three captions in StatusBarPanel.
 		/// </summary>
-		public override void UpdateImages(StatusMessage j)
+		public override void UpdateImages(StatusMessage message)
 		{
-			picMain1.Image = GetIndicatorImage(((Services.QuoteEntry)j).Number1);
-			picH1.Image = GetIndicatorImage(((Services.QuoteEntry)j).Number2);
-			picH2.Image = GetIndicatorImage(((Services.QuoteEntry)j).Number3);
+			picMain1.Image = GetIndicatorImage(((Services.QuoteEntry)message).Number1);
+			picH1.Image = GetIndicatorImage(((Services.QuoteEntry)message).Number2);
+			picH2.Image = GetIndicatorImage(((Services.QuoteEntry)message).Number3);
 		}
-		Image GetIndicatorImage(int j)
+		Image GetIndicatorImage(int number)
 		{
-			switch (j)
+			switch (number)
 			{
 				case 1:
 					return ImageResources.x();

@@ -35,7 +35,7 @@ internal class IdleFetcher : BackgroundServiceBase
         SetLottery(ApiStrings.FE());
     }
 
-    protected override void LoadDay(DateTime l)
+    protected override void LoadDay(DateTime date)
     {
     }
 

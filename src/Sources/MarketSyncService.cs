@@ -40,17 +40,17 @@ namespace Sources
             base.RegisterJob(this.RunLoop);
         }
 
-        void RunLoop(CancellationToken l)
+        void RunLoop(CancellationToken token)
         {
-            this.RunSchedule(l, Clock.Now());
+            this.RunSchedule(token, Clock.Now());
         }
 
-        protected override void LoadDay(DateTime l)
+        protected override void LoadDay(DateTime date)
         {
-            this.LoadHistory(l);
+            this.LoadHistory(date);
             if (base.GetEntries().Count > 0)
             {
-                Log.Debug(m => m.Invoke(AppRuntime.ApiStrings.BQY(), this.Lottery, this.Source, base.GetEntries().Count, l.ToString(AppRuntime.ApiStrings.nx())));
+                Log.Debug(m => m(AppRuntime.ApiStrings.BQY(), this.Lottery, this.Source, base.GetEntries().Count, date.ToString(AppRuntime.ApiStrings.nx())));
             }
         }
 
@@ -60,48 +60,44 @@ namespace Sources
             {
                 try
                 {
-                    Log.Debug(m => m.Invoke(AppRuntime.ApiStrings.bMx(), this.Lottery, i));
-                    if (this.TryFetch(new Action(this.PollLatest), out int num))
+                    Log.Debug(m => m(AppRuntime.ApiStrings.bMx(), this.Lottery, i));
+                    if (this.TryFetch(this.PollLatest, out int added))
                     {
-                        Log.Debug(m => m.Invoke(AppRuntime.ApiStrings.bmN(), this.Lottery, num, this.Latest.Issue));
+                        Log.Debug(m => m(AppRuntime.ApiStrings.bmN(), this.Lottery, added, this.Latest.Issue));
                         break;
                     }
                 }
-                catch (Exception l)
+                catch (Exception e)
                 {
-                    Log.Fatal(m => m.Invoke(AppRuntime.ApiStrings.BdS(), l));
+                    Log.Fatal(m => m(AppRuntime.ApiStrings.BdS(), e));
                 }
                 Thread.Sleep(3000);
             }
         }
 
-        void LoadHistory(DateTime l)
+        void LoadHistory(DateTime date)
         {
-            this.Fetch(l, m => this.RequestPage(l, 1), m =>
+            this.Fetch(date, _ => this.RequestPage(date, 1), json =>
             {
-                List<QuoteEntry> list = new List<QuoteEntry>();
-                PageResponse o = JsonConvert.DeserializeObject<PageResponse>(m);
-                if (o != null && o.Ng == 0 && o != null)
+                List<QuoteEntry> records = new List<QuoteEntry>();
+                PageResponse page = JsonConvert.DeserializeObject<PageResponse>(json);
+                if (page != null && page.Ng == 0)
                 {
-                    int? num = o.Nh?.Ni?.Count;
-                    int num2 = 0;
-                    if (num.GetValueOrDefault() > num2 & num.HasValue)
+                    if (page.Nh?.Ni?.Count > 0)
                     {
-                        this.AddEntries(list, o.Nh.Ni);
-                        int num3 = o.Nh.NI / PageSize + ((o.Nh.NI % PageSize != 0) ? 1 : 0);
-                        for (int i = 2; i <= num3; i++)
+                        this.AddEntries(records, page.Nh.Ni);
+                        int pages = page.Nh.NI / PageSize + ((page.Nh.NI % PageSize != 0) ? 1 : 0);
+                        for (int i = 2; i <= pages; i++)
                         {
-                            m = this.RequestPage(l, i);
-                            if (!string.IsNullOrEmpty(m))
+                            json = this.RequestPage(date, i);
+                            if (!string.IsNullOrEmpty(json))
                             {
-                                o = JsonConvert.DeserializeObject<PageResponse>(m);
-                                if (o != null && o.Ng == 0 && o != null)
+                                page = JsonConvert.DeserializeObject<PageResponse>(json);
+                                if (page != null && page.Ng == 0)
                                 {
-                                    num = o.Nh?.Ni?.Count;
-                                    num2 = 0;
-                                    if (num.GetValueOrDefault() > num2 & num.HasValue)
+                                    if (page.Nh?.Ni?.Count > 0)
                                     {
-                                        this.AddEntries(list, o.Nh.Ni);
+                                        this.AddEntries(records, page.Nh.Ni);
                                     }
                                 }
                             }
@@ -109,43 +105,42 @@ namespace Sources
                     }
                 }
 
-                return list;
+                return records;
             });
         }
-        void AddEntries(List<QuoteEntry> l, List<PageItem> m)
+        void AddEntries(List<QuoteEntry> records, List<PageItem> items)
         {
-            foreach (PageItem item in m)
+            foreach (PageItem item in items)
             {
-                DateTime dateTime = item.GetTime();
+                DateTime time = item.GetTime();
                 if (item.GetDay() == AppRuntime.ApiStrings.Btq())
                 {
-                    dateTime = dateTime.AddDays(1.0);
+                    time = time.AddDays(1);
                 }
 
-                if (!(dateTime > Clock.Now()))
+                if (time <= Clock.Now())
                 {
-                    long num = item.GetIssue();
-                    if (!l.Any(x => x.Issue == num) && !base.GetEntries().Any(x => x.Issue == num))
+                    long issue = item.GetIssue();
+                    if (!records.Any(x => x.Issue == issue) && !base.GetEntries().Any(x => x.Issue == issue))
                     {
-                        List<int> list = item.GetNumbers();
-                        QuoteEntry item2 = new QuoteEntry(base.GetSender())
+                        List<int> numbers = item.GetNumbers();
+                        records.Add(new QuoteEntry(base.GetSender())
                         {
-                            Time = dateTime,
+                            Time = time,
                             Issue = item.GetIssue(),
-                            Number1 = list[0],
-                            Number2 = list[1],
-                            Number3 = list[2],
-                            Number4 = list[3],
-                            Number5 = list[4],
-                            Number6 = list[5],
-                            Number7 = list[6],
-                            Number8 = list[7],
-                            Number9 = list[8],
-                            Number10 = list[9],
+                            Number1 = numbers[0],
+                            Number2 = numbers[1],
+                            Number3 = numbers[2],
+                            Number4 = numbers[3],
+                            Number5 = numbers[4],
+                            Number6 = numbers[5],
+                            Number7 = numbers[6],
+                            Number8 = numbers[7],
+                            Number9 = numbers[8],
+                            Number10 = numbers[9],
                             Lottery = KeyResolver.GetLottery(base.GetSender()),
                             Source = KeyResolver.GetSource(base.GetSender())
-                        };
-                        l.Add(item2);
+                        });
                     }
                 }
             }
@@ -153,7 +148,7 @@ namespace Sources
 
         void FetchLatest()
         {
-            this.Fetch(Clock.Now(), m => this.GetLatestJson(m), m => this.ParseLatest(m));
+            this.Fetch(Clock.Now(), this.GetLatestJson, this.ParseLatest);
         }
 
         string RequestLatestJson()
@@ -169,9 +164,9 @@ namespace Sources
             return this.ReadResponse(httpWebRequest);
         }
 
-        string RequestPage(DateTime l, int m)
+        string RequestPage(DateTime date, int page)
         {
-            HttpWebRequest httpWebRequest = HttpRequestFactory.Create(AppRuntime.ApiStrings.BrZ() + m + AppRuntime.ApiStrings.Brz() + PageSize + AppRuntime.ApiStrings.Btr() + l.ToString(AppRuntime.ApiStrings.Fj()), null, 20000, null);
+            HttpWebRequest httpWebRequest = HttpRequestFactory.Create(AppRuntime.ApiStrings.BrZ() + page + AppRuntime.ApiStrings.Brz() + PageSize + AppRuntime.ApiStrings.Btr() + date.ToString(AppRuntime.ApiStrings.Fj()), null, 20000, null);
             httpWebRequest.Accept = AppRuntime.ApiStrings.ed();
             httpWebRequest.Headers.Add(AppRuntime.ApiStrings.eE(), AppRuntime.ApiStrings.ee());
             httpWebRequest.Headers.Add(AppRuntime.ApiStrings.eF(), AppRuntime.ApiStrings.ef());
@@ -184,59 +179,54 @@ namespace Sources
         {
             this.FetchLatest();
         }
-        string GetLatestJson(DateTime l)
+        string GetLatestJson(DateTime date)
         {
-            string result = this.RequestLatestJson();
-            return result;
+            return this.RequestLatestJson();
         }
 
-        QuoteEntry ParseLatest(string l)
+        QuoteEntry ParseLatest(string json)
         {
-            PageResponse o = JsonConvert.DeserializeObject<PageResponse>(l);
-            if (o != null && o.Ng == 0 && o != null)
+            PageResponse page = JsonConvert.DeserializeObject<PageResponse>(json);
+            if (page != null && page.Ng == 0)
             {
-                int? num = o.Nh?.Ni?.Count;
-                int num2 = 0;
-                if (num.GetValueOrDefault() > num2 & num.HasValue)
+                if (page.Nh?.Ni?.Count > 0)
                 {
-                    PageItem ct = o.Nh.Ni.First();
-                    long num3 = ct.GetIssue();
-                    long? num4 = base.Latest?.Issue;
-                    if (num3 > num4.GetValueOrDefault() & num4.HasValue)
+                    PageItem latest = page.Nh.Ni.First();
+                    long issue = latest.GetIssue();
+                    if (issue > base.Latest?.Issue)
                     {
-                        if (base.GetEntries().Any(x => x.Issue == num3))
+                        if (base.GetEntries().Any(x => x.Issue == issue))
                         {
                             return null;
                         }
-                        DateTime dateTime = ct.GetTime();
-                        if (ct.GetDay() == AppRuntime.ApiStrings.Btq())
+                        DateTime time = latest.GetTime();
+                        if (latest.GetDay() == AppRuntime.ApiStrings.Btq())
                         {
-                            dateTime = dateTime.AddDays(1.0);
+                            time = time.AddDays(1);
                         }
-                        if (dateTime > Clock.Now())
+                        if (time > Clock.Now())
                         {
                             return null;
                         }
 
-                        List<int> list = ct.GetNumbers();
-                        QuoteEntry item = new QuoteEntry(base.GetSender())
+                        List<int> numbers = latest.GetNumbers();
+                        return new QuoteEntry(base.GetSender())
                         {
-                            Time = dateTime,
-                            Issue = num3,
-                            Number1 = list[0],
-                            Number2 = list[1],
-                            Number3 = list[2],
-                            Number4 = list[3],
-                            Number5 = list[4],
-                            Number6 = list[5],
-                            Number7 = list[6],
-                            Number8 = list[7],
-                            Number9 = list[8],
-                            Number10 = list[9],
+                            Time = time,
+                            Issue = issue,
+                            Number1 = numbers[0],
+                            Number2 = numbers[1],
+                            Number3 = numbers[2],
+                            Number4 = numbers[3],
+                            Number5 = numbers[4],
+                            Number6 = numbers[5],
+                            Number7 = numbers[6],
+                            Number8 = numbers[7],
+                            Number9 = numbers[8],
+                            Number10 = numbers[9],
                             Lottery = KeyResolver.GetLottery(base.GetSender()),
                             Source = KeyResolver.GetSource(base.GetSender())
                         };
-                        return item;
                     }
                 }
             }

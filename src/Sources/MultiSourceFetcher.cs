@@ -52,33 +52,33 @@ internal class MultiSourceFetcher : BackgroundServiceBase
         base.SetLottery(ApiStrings.FE());
     }
 
-    protected MultiSourceFetcher(string l) : this()
+    protected MultiSourceFetcher(string source) : this()
     {
-        Source = l;
+        Source = source;
         RegisterJob(RunJob);
     }
 
-    private void RunJob(CancellationToken l)
+    private void RunJob(CancellationToken token)
     {
-        RunSchedule(l, Clock.Now());
+        RunSchedule(token, Clock.Now());
     }
 
     /// <summary>
     /// Both checks look at the whole stored list, not at what this call added. Once anything is
     /// stored, the secondary history is not tried from here.
     /// </summary>
-    protected override void LoadDay(DateTime l)
+    protected override void LoadDay(DateTime date)
     {
-        FetchPrimaryHistory(l);
+        FetchPrimaryHistory(date);
         if (base.GetEntries().Count > 0)
         {
-            Log.Debug(m => m(ApiStrings.bMw(), Lottery, Source, base.GetEntries().Count, l.ToString(ApiStrings.nx())));
+            Log.Debug(m => m(ApiStrings.bMw(), Lottery, Source, base.GetEntries().Count, date.ToString(ApiStrings.nx())));
             return;
         }
-        FetchSecondaryHistory(l);
+        FetchSecondaryHistory(date);
         if (base.GetEntries().Count > 0)
         {
-            Log.Debug(m => m(ApiStrings.bMX(), Lottery, Source, base.GetEntries().Count, l.ToString(ApiStrings.nx())));
+            Log.Debug(m => m(ApiStrings.bMX(), Lottery, Source, base.GetEntries().Count, date.ToString(ApiStrings.nx())));
             return;
         }
     }
@@ -137,15 +137,15 @@ internal class MultiSourceFetcher : BackgroundServiceBase
         return ReadResponse(request);
     }
 
-    private void FetchPrimaryHistory(DateTime l)
+    private void FetchPrimaryHistory(DateTime date)
     {
-        Fetch(l, DownloadPrimaryHistory, ParsePrimaryHistory);
+        Fetch(date, DownloadPrimaryHistory, ParsePrimaryHistory);
     }
 
-    private string RequestPrimaryHistory(DateTime l)
+    private string RequestPrimaryHistory(DateTime date)
     {
         // The date is put into the path between two fixed parts.
-        var request = Utilities.HttpRequestFactory.Create(base.GetBaseAddress() + ApiStrings.BqC() + l.ToString(ApiStrings.Fj()) + ApiStrings.BsD(), null);
+        var request = Utilities.HttpRequestFactory.Create(base.GetBaseAddress() + ApiStrings.BqC() + date.ToString(ApiStrings.Fj()) + ApiStrings.BsD(), null);
         request.Accept = ApiStrings.ed();
         request.Headers.Add(ApiStrings.eE(), ApiStrings.ee());
         request.Headers.Add(ApiStrings.eF(), ApiStrings.ef());
@@ -154,15 +154,15 @@ internal class MultiSourceFetcher : BackgroundServiceBase
         return ReadResponse(request);
     }
 
-    private void FetchSecondaryHistory(DateTime l)
+    private void FetchSecondaryHistory(DateTime date)
     {
-        Fetch(l, DownloadSecondaryHistory, ParseSecondaryHistory);
+        Fetch(date, DownloadSecondaryHistory, ParseSecondaryHistory);
     }
 
-    private string RequestSecondaryHistory(DateTime l)
+    private string RequestSecondaryHistory(DateTime date)
     {
         // An absolute URL, so it does not use base.GetBaseAddress(). Host is set explicitly below.
-        var request = Utilities.HttpRequestFactory.Create(ApiStrings.Bsd() + l.ToString(ApiStrings.Fj()), null);
+        var request = Utilities.HttpRequestFactory.Create(ApiStrings.Bsd() + date.ToString(ApiStrings.Fj()), null);
         request.Accept = ApiStrings.Fy();
         request.Headers.Add(ApiStrings.eE(), ApiStrings.FZ());
         request.Headers.Add(ApiStrings.eF(), ApiStrings.ef());
@@ -187,14 +187,14 @@ internal class MultiSourceFetcher : BackgroundServiceBase
         FetchSecondaryHistory(Clock.Now());
     }
 
-    private string DownloadLatest(DateTime l)
+    private string DownloadLatest(DateTime date)
     {
         return RequestLatest();
     }
 
-    private QuoteEntry ParseLatest(string l)
+    private QuoteEntry ParseLatest(string json)
     {
-        var data = JsonConvert.DeserializeObject<StatusResponse>(l);
+        var data = JsonConvert.DeserializeObject<StatusResponse>(json);
 
         // With nothing stored, the maximum is 0, so any positive issue number passes that test.
         var maxIssueNo = base.GetEntries().Any() ? base.GetEntries().Max(r => r.Issue) : 0;
@@ -207,35 +207,35 @@ internal class MultiSourceFetcher : BackgroundServiceBase
         }
 
         var entry = data.Lu.Lv;
-        var txArr = entry.GetNumbers();
+        var numbers = entry.GetNumbers();
         return new QuoteEntry(GetSender())
         {
             Time = entry.Ls.AddSeconds(-3),
             Issue = entry.LS,
-            Number1 = txArr[0],
-            Number2 = txArr[1],
-            Number3 = txArr[2],
-            Number4 = txArr[3],
-            Number5 = txArr[4],
-            Number6 = txArr[5],
-            Number7 = txArr[6],
-            Number8 = txArr[7],
-            Number9 = txArr[8],
-            Number10 = txArr[9],
+            Number1 = numbers[0],
+            Number2 = numbers[1],
+            Number3 = numbers[2],
+            Number4 = numbers[3],
+            Number5 = numbers[4],
+            Number6 = numbers[5],
+            Number7 = numbers[6],
+            Number8 = numbers[7],
+            Number9 = numbers[8],
+            Number10 = numbers[9],
             Lottery = KeyResolver.GetLottery(GetSender()),
             Source = KeyResolver.GetSource(GetSender())
         };
     }
 
-    private string DownloadPrimaryHistory(DateTime l)
+    private string DownloadPrimaryHistory(DateTime date)
     {
-        return RequestPrimaryHistory(l);
+        return RequestPrimaryHistory(date);
     }
 
-    private List<QuoteEntry> ParsePrimaryHistory(string l)
+    private List<QuoteEntry> ParsePrimaryHistory(string json)
     {
         var records = new List<QuoteEntry>();
-        var data = JsonConvert.DeserializeObject<StatusList>(l);
+        var data = JsonConvert.DeserializeObject<StatusList>(json);
         if (data?.LQ?.LR == null)
         {
             return records;
@@ -252,21 +252,21 @@ internal class MultiSourceFetcher : BackgroundServiceBase
                 continue;
             }
 
-            var txArr = model.GetNumbers();
+            var numbers = model.GetNumbers();
             records.Add(new QuoteEntry(GetSender())
             {
                 Time = model.Ls.AddSeconds(-3),
                 Issue = model.LS,
-                Number1 = txArr[0],
-                Number2 = txArr[1],
-                Number3 = txArr[2],
-                Number4 = txArr[3],
-                Number5 = txArr[4],
-                Number6 = txArr[5],
-                Number7 = txArr[6],
-                Number8 = txArr[7],
-                Number9 = txArr[8],
-                Number10 = txArr[9],
+                Number1 = numbers[0],
+                Number2 = numbers[1],
+                Number3 = numbers[2],
+                Number4 = numbers[3],
+                Number5 = numbers[4],
+                Number6 = numbers[5],
+                Number7 = numbers[6],
+                Number8 = numbers[7],
+                Number9 = numbers[8],
+                Number10 = numbers[9],
                 Lottery = KeyResolver.GetLottery(GetSender()),
                 Source = KeyResolver.GetSource(GetSender())
             });
@@ -275,23 +275,23 @@ internal class MultiSourceFetcher : BackgroundServiceBase
         return records;
     }
 
-    private string DownloadSecondaryHistory(DateTime l)
+    private string DownloadSecondaryHistory(DateTime date)
     {
-        return RequestSecondaryHistory(l);
+        return RequestSecondaryHistory(date);
     }
 
-    private List<QuoteEntry> ParseSecondaryHistory(string l)
+    private List<QuoteEntry> ParseSecondaryHistory(string html)
     {
-        var List = new List<QuoteEntry>();
-        var index = l.IndexOf(ApiStrings.Brt());
-        var endIndex = l.IndexOf(ApiStrings.BrU(), index);
+        var records = new List<QuoteEntry>();
+        var index = html.IndexOf(ApiStrings.Brt());
+        var endIndex = html.IndexOf(ApiStrings.BrU(), index);
         // The text between the two markers is prefixed with Bft() before loading.
-        var json = l.Substring(index, endIndex - index);
-        var xd = new XmlDocument();
+        var xml = html.Substring(index, endIndex - index);
+        var document = new XmlDocument();
 
-        xd.LoadXml(ApiStrings.Bft() + json);
-        var u = xd.DocumentElement.FirstChild.ChildNodes;
-        foreach (XmlNode item in u)
+        document.LoadXml(ApiStrings.Bft() + xml);
+        var nodes = document.DocumentElement.FirstChild.ChildNodes;
+        foreach (XmlNode item in nodes)
         {
             // Entries whose first child matches Bru() are skipped silently.
             if (item.FirstChild.InnerText == ApiStrings.Bru())
@@ -300,27 +300,27 @@ internal class MultiSourceFetcher : BackgroundServiceBase
             }
 
             // A non-numeric or zero id is logged with the raw XML and skipped, not thrown.
-            if (!long.TryParse(item.FirstChild.InnerText, out var Code) || Code == 0)
+            if (!long.TryParse(item.FirstChild.InnerText, out var issue) || issue == 0)
             {
                 Log.Error(m => m(ApiStrings.bmK(), Lottery, Source, item.InnerXml));
                 continue;
             }
             // Stops at the first stored id. Unlike PageRecordFetcher, this batch itself is not
             // checked for repeats.
-            if (base.GetEntries().Any(r => Code == r.Issue))
+            if (base.GetEntries().Any(r => issue == r.Issue))
             {
                 break;
             }
-            var EndTime = Convert.ToDateTime(item.ChildNodes[1].InnerText);
+            var time = Convert.ToDateTime(item.ChildNodes[1].InnerText);
             // A draw not yet due is skipped, and reading continues.
-            if (EndTime > Clock.Now())
+            if (time > Clock.Now())
             {
                 continue;
             }
-            List.Add(new QuoteEntry(GetSender())
+            records.Add(new QuoteEntry(GetSender())
             {
-                Time = EndTime,
-                Issue = Code,
+                Time = time,
+                Issue = issue,
                 Number1 = Convert.ToInt32(item.ChildNodes[2].ChildNodes[0].InnerText),
                 Number2 = Convert.ToInt32(item.ChildNodes[2].ChildNodes[1].InnerText),
                 Number3 = Convert.ToInt32(item.ChildNodes[2].ChildNodes[2].InnerText),
@@ -336,6 +336,6 @@ internal class MultiSourceFetcher : BackgroundServiceBase
             });
         }
 
-        return List;
+        return records;
     }
 }

@@ -44,7 +44,7 @@ internal class StubFetcher : BackgroundServiceBase
         DrawsPerDay = 960;
     }
 
-    protected override void LoadDay(DateTime l)
+    protected override void LoadDay(DateTime date)
     {
     }
 
