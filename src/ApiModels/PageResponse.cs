@@ -1,23 +1,29 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Newtonsoft.Json;
 
 namespace ApiModels;
 
-/// <summary>A page of draws from the YG source; Ng 0 is a good reply.</summary>
+/// <summary>A page of draws from the YG source; Code 0 is a good reply.</summary>
 internal class PageResponse
 {
-    public int Ng;
-    public PageData Nh;
+    [JsonProperty("Ng")]
+    public int Code;
+
+    [JsonProperty("Nh")]
+    public PageData Data;
 }
 
 internal class PageData
 {
     /// <summary>The draws of this page.</summary>
-    public List<PageItem> Ni;
+    [JsonProperty("Ni")]
+    public List<PageItem> Items;
 
     /// <summary>The total count of draws on all pages.</summary>
-    public int NI;
+    [JsonProperty("NI")]
+    public int Total;
 }
 
 internal class PageItem

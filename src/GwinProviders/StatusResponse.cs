@@ -1,38 +1,45 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Newtonsoft.Json;
 
 namespace GwinProviders;
 
 /// <summary>The SGWIN sources' latest draw.</summary>
 internal class StatusResponse
 {
-    public StatusLatest Lu;
+    [JsonProperty("Lu")]
+    public StatusLatest Latest;
 }
 
 internal class StatusLatest
 {
-    public StatusEntry Lv;
+    [JsonProperty("Lv")]
+    public StatusEntry Entry;
 }
 
 /// <summary>The SGWIN sources' draws of a day.</summary>
 internal class StatusList
 {
-    public StatusPage LQ;
+    [JsonProperty("LQ")]
+    public StatusPage Page;
 }
 
 internal class StatusPage
 {
-    public List<StatusEntry> LR;
+    [JsonProperty("LR")]
+    public List<StatusEntry> Entries;
 }
 
 internal class StatusEntry
 {
     /// <summary>When the draw was published.</summary>
-    public DateTime Ls;
+    [JsonProperty("Ls")]
+    public DateTime Published;
 
     /// <summary>The issue.</summary>
-    public long LS;
+    [JsonProperty("LS")]
+    public long Issue;
 
     public string Numbers;
 

@@ -81,23 +81,23 @@ namespace Sources
             {
                 List<QuoteEntry> records = new List<QuoteEntry>();
                 PageResponse page = JsonConvert.DeserializeObject<PageResponse>(json);
-                if (page != null && page.Ng == 0)
+                if (page != null && page.Code == 0)
                 {
-                    if (page.Nh?.Ni?.Count > 0)
+                    if (page.Data?.Items?.Count > 0)
                     {
-                        this.AddEntries(records, page.Nh.Ni);
-                        int pages = page.Nh.NI / PageSize + ((page.Nh.NI % PageSize != 0) ? 1 : 0);
+                        this.AddEntries(records, page.Data.Items);
+                        int pages = page.Data.Total / PageSize + ((page.Data.Total % PageSize != 0) ? 1 : 0);
                         for (int i = 2; i <= pages; i++)
                         {
                             json = this.RequestPage(date, i);
                             if (!string.IsNullOrEmpty(json))
                             {
                                 page = JsonConvert.DeserializeObject<PageResponse>(json);
-                                if (page != null && page.Ng == 0)
+                                if (page != null && page.Code == 0)
                                 {
-                                    if (page.Nh?.Ni?.Count > 0)
+                                    if (page.Data?.Items?.Count > 0)
                                     {
-                                        this.AddEntries(records, page.Nh.Ni);
+                                        this.AddEntries(records, page.Data.Items);
                                     }
                                 }
                             }
@@ -187,11 +187,11 @@ namespace Sources
         QuoteEntry ParseLatest(string json)
         {
             PageResponse page = JsonConvert.DeserializeObject<PageResponse>(json);
-            if (page != null && page.Ng == 0)
+            if (page != null && page.Code == 0)
             {
-                if (page.Nh?.Ni?.Count > 0)
+                if (page.Data?.Items?.Count > 0)
                 {
-                    PageItem latest = page.Nh.Ni.First();
+                    PageItem latest = page.Data.Items.First();
                     long issue = latest.GetIssue();
                     if (issue > base.Latest?.Issue)
                     {

@@ -200,18 +200,18 @@ internal class MultiSourceFetcher : BackgroundServiceBase
         var maxIssueNo = base.GetEntries().Any() ? base.GetEntries().Max(r => r.Issue) : 0;
         // Returns null when the payload is missing, the draw is not yet due, or the issue is not
         // newer than the highest stored one.
-        if (data?.Lu?.Lv == null || data.Lu.Lv.Ls > Clock.Now() ||
-            data.Lu.Lv.LS <= maxIssueNo || base.GetEntries().Any(r => r.Issue == data.Lu.Lv.LS))
+        if (data?.Latest?.Entry == null || data.Latest.Entry.Published > Clock.Now() ||
+            data.Latest.Entry.Issue <= maxIssueNo || base.GetEntries().Any(r => r.Issue == data.Latest.Entry.Issue))
         {
             return null;
         }
 
-        var entry = data.Lu.Lv;
+        var entry = data.Latest.Entry;
         var numbers = entry.GetNumbers();
         return new QuoteEntry(GetSender())
         {
-            Time = entry.Ls.AddSeconds(-3),
-            Issue = entry.LS,
+            Time = entry.Published.AddSeconds(-3),
+            Issue = entry.Issue,
             Number1 = numbers[0],
             Number2 = numbers[1],
             Number3 = numbers[2],
@@ -236,18 +236,18 @@ internal class MultiSourceFetcher : BackgroundServiceBase
     {
         var records = new List<QuoteEntry>();
         var data = JsonConvert.DeserializeObject<StatusList>(json);
-        if (data?.LQ?.LR == null)
+        if (data?.Page?.Entries == null)
         {
             return records;
         }
 
         // Duplicates are skipped with continue, not break, so every entry is read whatever the
         // order.
-        foreach (var model in data.LQ.LR.Where(e =>
-                     e.Ls <= Clock.Now()))
+        foreach (var model in data.Page.Entries.Where(e =>
+                     e.Published <= Clock.Now()))
         {
-            if (records.Any(item => model.LS == item.Issue) || base.GetEntries().Any(item => model.LS == item.Issue) ||
-                model.Ls > Clock.Now())
+            if (records.Any(item => model.Issue == item.Issue) || base.GetEntries().Any(item => model.Issue == item.Issue) ||
+                model.Published > Clock.Now())
             {
                 continue;
             }
@@ -255,8 +255,8 @@ internal class MultiSourceFetcher : BackgroundServiceBase
             var numbers = model.GetNumbers();
             records.Add(new QuoteEntry(GetSender())
             {
-                Time = model.Ls.AddSeconds(-3),
-                Issue = model.LS,
+                Time = model.Published.AddSeconds(-3),
+                Issue = model.Issue,
                 Number1 = numbers[0],
                 Number2 = numbers[1],
                 Number3 = numbers[2],
