@@ -1,12 +1,6 @@
-using System.Collections.Concurrent;
 using System.Collections.Generic;
-using System.Net.Http;
-using System.Windows.Forms;
-using Common.Logging;
 using Newtonsoft.Json;
 using LotteryProjects;
-using System.Net.Http.Headers;
-using Newtonsoft.Json.Linq;
 
 namespace ApiModels
 {

@@ -1,5 +1,4 @@
 using System.ComponentModel;
-using Fetchers;
 using ApiStrings = AppRuntime.ApiStrings;
 
 namespace Extras;

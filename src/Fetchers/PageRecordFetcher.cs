@@ -6,8 +6,6 @@ using System.Threading;
 using System.Xml;
 using App.KeyResolution;
 using Services;
-using Common.Logging;
-using GwinProviders;
 using ApiStrings = AppRuntime.ApiStrings;
 using Clock = Utilities.Clock;
 

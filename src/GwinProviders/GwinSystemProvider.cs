@@ -1,13 +1,6 @@
-using System.Collections.Concurrent;
 using System.ComponentModel;
-using System.Net.Http;
-using System.Net.NetworkInformation;
-using System.Windows.Forms;
-using Common.Logging;
 using Newtonsoft.Json;
 using Gateways;
-using System.Net.Http.Headers;
-using Newtonsoft.Json.Linq;
 
 namespace GwinProviders
 {

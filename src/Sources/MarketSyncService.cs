@@ -2,8 +2,6 @@ using Utilities;
 using App.KeyResolution;
 using Services;
 using ApiModels;
-using Common.Logging;
-using GwinProviders;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

@@ -6,7 +6,6 @@ using System.Threading;
 using System.Xml;
 using App.KeyResolution;
 using Services;
-using Common.Logging;
 using GwinProviders;
 using Newtonsoft.Json;
 using ApiStrings = AppRuntime.ApiStrings;
